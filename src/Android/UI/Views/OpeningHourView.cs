@@ -1,0 +1,33 @@
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Freed.Android.Base.Mvx.Extensions;
+using Freed.Android.UI;
+using Freed.Android.Utils;
+using TorbeZo.Core.UI;
+
+namespace TorbeZo.Android.UI.Views;
+
+/// <summary>
+/// Single row holding one opening-hours line in grey text, left-aligned and vertically centred.
+/// </summary>
+internal class OpeningHourView : LinearLayout
+{
+    private readonly TextView _key;
+
+    public OpeningHourView(Context context) : base(context)
+    {
+        SetGravity(GravityFlags.Left | GravityFlags.CenterVertical);
+
+        _key = ViewBuilder.CreateView<TextView>(context, ViewBuilder.Match, ViewBuilder.Wrap);
+        _key.SetTextColor(Colors.TextGray.ToColor());
+        _key.SetFont(Fonts.RegularFont.ToFont());
+        _key.SetSize(Fonts.P1FontSize);
+        AddView(_key);
+    }
+
+    public string OpeningHour
+    {
+        set => _key.Text = value;
+    }
+}
