@@ -9,5 +9,6 @@ public enum LocationStatusType
     InMaintenance,
     InOutage,
     Planned,
-    PartialOutage
+    PartialOutage,
+    None
 }

@@ -1,5 +1,3 @@
-using TorbeZo.Core.DomainModels.Account;
-using TorbeZo.Core.DomainModels.Login;
 using TorbeZo.Core.SAL.Contracts;
 using System;
 using System.Linq;

@@ -23,6 +23,7 @@ namespace TorbeZo.Core.Common
         PasswordUpperCaseLetter,
         PhoneNumberFormat,
         ValidEmail,
-        ZipCodeFormat
+        ZipCodeFormat,
+        None
     }
 }

@@ -25,9 +25,10 @@ public class EnvironmentService(IPreferences preferences, IFreedNavigationServic
     }
 
     /// <summary>
-    /// Any value not listed falls back to the production endpoint.
+    /// The setting TORBEZO_API_ENDPOINT, when set, points every environment at that server. Any
+    /// value not listed falls back to the production endpoint.
     /// </summary>
-    public string ApiEndpoint => Environment switch
+    public string ApiEndpoint => System.Environment.GetEnvironmentVariable("TORBEZO_API_ENDPOINT") is { Length: > 0 } endpoint ? endpoint : Environment switch
     {
         Common.Environment.Production => "https://app.example",
         Common.Environment.Accept => "https://acceptance.example",

@@ -14,7 +14,6 @@ using Microsoft.Maui.Storage;
 using MvvmCross;
 using TorbeZo.Core.BL.Helpers;
 using TorbeZo.Core.Common;
-using TorbeZo.Core.Model.Resources;
 using TorbeZo.Core.UI;
 using TorbeZo.Core.ViewModels.Common;
 using TorbeZo.Core.ViewModels.Contracts;

@@ -7,10 +7,10 @@ namespace TorbeZo.Core.BL.Helpers
         public FreedImage Image { get; set; }
 
         /// <summary>
-        /// Title and Body must be set at creation. Image may stay null.
+        /// Title and Body are set after creation. Image may stay null.
         /// </summary>
-        public required string Title { get; set; }
+        public string Title { get; set; }
 
-        public required string Body { get; set; }
+        public string Body { get; set; }
     }
 }

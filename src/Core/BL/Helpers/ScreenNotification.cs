@@ -26,11 +26,11 @@ namespace TorbeZo.Core.BL.Helpers
 
         public bool HasCommand => Command is not null;
 
-        public ScreenNotification(string title, string body, FreedImage image = null)
+        public ScreenNotification(string noDataTitle, string noDataBody, FreedImage icon = null)
         {
-            Title = title;
-            Body = body;
-            Image = image;
+            Title = noDataTitle;
+            Body = noDataBody;
+            Image = icon;
         }
 
         /// <summary>

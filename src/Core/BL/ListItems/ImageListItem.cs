@@ -1,4 +1,3 @@
-using TorbeZo.Core.Collections;
 using Freed.Core.BL.List;
 using Freed.Core.UI;
 

@@ -4,6 +4,8 @@ namespace TorbeZo.Core.BL.ListItems
 {
     internal partial class TitleListItem : BaseListItem
     {
+        public TitleListItem(string title) => Title = title;
+
         public override string Title { get; set; }
     }
 

@@ -4,9 +4,7 @@ using TorbeZo.Core.BL.Contracts;
 using TorbeZo.Core.BL.Helpers;
 using TorbeZo.Core.BL.ListItems;
 using TorbeZo.Core.BL.SectionItems.Contracts;
-using TorbeZo.Core.Collections;
 using TorbeZo.Core.Common;
-using TorbeZo.Core.Extensions;
 
 namespace TorbeZo.Core.BL.SectionItems
 {

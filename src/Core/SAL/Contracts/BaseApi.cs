@@ -1,4 +1,3 @@
-using TorbeZo.Core.DomainModels.Account;
 using TorbeZo.Core.Services;
 using Freed.Core.Contracts.DomainModels.Account;
 using Freed.Core.RestApi.SAL.Contracts;
@@ -14,9 +13,9 @@ using System.Threading.Tasks;
 /// Common base for the content service clients: appends the API path to the endpoint and supplies
 /// the user's token when logged in.
 /// </summary>
-class BaseApi : BaseRestApi
+class BaseApi(ITokenHolder tokenHolder, EnvironmentService environmentService) : BaseRestApi(environmentService.ApiEndpoint)
 {
-    protected ITokenHolder TokenHolder { get; }
+    protected ITokenHolder TokenHolder { get; } = tokenHolder;
 
     /// <summary>
     /// Every relative path in the subclasses resolves under this prefix, e.g. "points" becomes

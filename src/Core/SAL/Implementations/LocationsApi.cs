@@ -6,7 +6,6 @@ using TorbeZo.Core.SAL.Responses.Collections;
 using Freed.Core.RestApi.BL.Exceptions;
 using Freed.Core.RestApi.SAL.Requests;
 using Freed.Core.ApiBase.BL;
-using TorbeZo.Core.SAL.Inputs.Filter;
 using System.Diagnostics;
 using Freed.Core.RestApi.SAL.Responses;
 using TorbeZo.Core.Services;

@@ -1,4 +1,3 @@
-using TorbeZo.Core.DomainModels.Locations;
 using TorbeZo.Core.SAL.Contracts;
 using TorbeZo.Core.SAL.Inputs;
 using TorbeZo.Core.SAL.Inputs.Location;

@@ -5,7 +5,6 @@ using Freed.Core.BL.Sections;
 using Freed.Core.Extensions;
 using Freed.Core.UI;
 using TorbeZo.Core.BL.ListItems;
-using TorbeZo.Core.Resources.Array;
 
 namespace TorbeZo.Core.ViewModels.Common {
     [Dialog]

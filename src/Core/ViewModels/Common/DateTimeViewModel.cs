@@ -5,8 +5,6 @@ using Freed.Core.Extensions;
 using Freed.Core.Resources.Strings;
 using Freed.Core.Services;
 using TorbeZo.Core.Commands;
-using TorbeZo.Core.Resources.Strings;
-using TorbeZo.Core.ViewModels.Filter;
 using System;
 
 namespace TorbeZo.Core.ViewModels.Common

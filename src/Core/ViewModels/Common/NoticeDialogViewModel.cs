@@ -13,7 +13,6 @@ namespace TorbeZo.Core.ViewModels.Common
     using TorbeZo.Core.BL.Helpers;
     using TorbeZo.Core.Common;
     using TorbeZo.Core.Commands;
-    using TorbeZo.Core.Extensions;
     using TorbeZo.Core.Services;
     using TorbeZo.Core.ViewModels.Contracts;
     using Freed.Core.Extensions;

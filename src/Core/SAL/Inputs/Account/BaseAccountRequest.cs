@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using TorbeZo.Core.Extensions;
 using Freed.Core.BL.Contracts;
 
 namespace TorbeZo.Core.SAL.Inputs.Account;

@@ -123,6 +123,8 @@ internal class FilterRequest : IEntity
     /// <summary>
     /// Shallow copy: the CountryIso array and the Fuel object are shared with the source.
     /// </summary>
+    public FilterRequest Clone() => Clone(PageNumber);
+
     public FilterRequest Clone(int pageNumber) => new()
     {
         CountryIso = CountryIso,

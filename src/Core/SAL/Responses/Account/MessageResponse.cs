@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using MvvmCross;
 using Newtonsoft.Json;
 using TorbeZo.Core.BL.Contracts;
-using TorbeZo.Core.Extensions;
 using TorbeZo.Core.Services;
 using Freed.Core;
 using Freed.Core.BL.Contracts;

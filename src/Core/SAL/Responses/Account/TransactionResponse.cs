@@ -1,7 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using TorbeZo.Core.Extensions;
-using TorbeZo.Core.UI.Strings;
 using TorbeZo.Core.UI;
 using Freed.Core.BL.Contracts;
 using Freed.Core.UI;

@@ -1,0 +1,27 @@
+// The usings the Core files assume without writing them.
+global using System.Diagnostics.CodeAnalysis;
+global using Newtonsoft.Json;
+global using MvvmCross;
+global using IPreferences = Microsoft.Maui.Storage.IPreferences;
+global using Microsoft.Maui.Networking;
+global using Microsoft.Maui.ApplicationModel;
+global using Freed.Core;
+global using Freed.Core.BL.Contracts;
+global using Freed.Core.Commands;
+global using Freed.Core.Extensions;
+global using Freed.Core.Modules;
+global using static Freed.Core.Modules.Modules;
+global using Modules = Freed.Core.Modules.Modules;
+global using Freed.Core.RestApi.BL.Exceptions;
+global using Freed.Core.RestApi.SAL.Contracts;
+global using Freed.Core.Sentry;
+global using Freed.Core.Services;
+global using TorbeZo.Core.BL;
+global using TorbeZo.Core.BL.Contracts;
+global using TorbeZo.Core.BL.ListItems;
+global using TorbeZo.Core.SAL.Contracts;
+global using TorbeZo.Core.SAL.Responses;
+global using TorbeZo.Core.Services;
+global using TorbeZo.Core.Services.Contracts;
+global using TorbeZo.Core.ViewModels.Common;
+global using TorbeZo.Core.ViewModels.Onboarding;

@@ -1,0 +1,129 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using Freed.Core.Attributes;
+using TorbeZo.Core.SAL.Inputs.Location;
+using TorbeZo.Core.SAL.Responses.Locations;
+using TorbeZo.Core.ViewModels.Contracts;
+using Location = Freed.Core.BL.Location;
+
+namespace TorbeZo.Core.ViewModels.Locations
+{
+    /// <summary>
+    /// The map tab: a marker per station of the current filter and, once a location is known, the
+    /// nearest station's card.
+    /// </summary>
+    [TabViewModel(0, true, "LocationTabGroupName")]
+    internal class MapViewModel(FilterService filterService, FuelingLocationService locationService, GeolocationService geolocationService)
+        : AppViewModel, IClosesLocationViewModel, ILocationPermissionViewModel, IFilterViewModel
+    {
+        private ObservableCollection<LocationResponse> _items;
+        private ClosesLocationListItem _closesLocation;
+        private bool _collapsed = true;
+        private Location _currentLocation;
+
+        /*
+            Properties
+        */
+
+        private FilterService FilterService { get; } = filterService;
+        private FuelingLocationService LocationService { get; } = locationService;
+        private GeolocationService GeolocationService { get; } = geolocationService;
+
+        public FilterRequest Filter { get; private set; }
+
+        public FreedCommand C_Filter => FilterService.C_Filter;
+
+        public ObservableCollection<LocationResponse> Items
+        {
+            get => _items;
+            private set
+            {
+                _items = value;
+                RaisePropertyChanged(nameof(Items));
+            }
+        }
+
+        public ClosesLocationListItem ClosesLocation
+        {
+            get => _closesLocation;
+            private set
+            {
+                _closesLocation = value;
+                RaisePropertyChanged(nameof(ClosesLocation));
+                RaisePropertyChanged(nameof(HasClosesLocation));
+            }
+        }
+
+        public bool HasClosesLocation => ClosesLocation is not null;
+
+        /// <summary>
+        /// Whether the nearest station's card is folded.
+        /// </summary>
+        public bool Collapsed
+        {
+            get => _collapsed;
+            set
+            {
+                _collapsed = value;
+                RaisePropertyChanged(nameof(Collapsed));
+            }
+        }
+
+        public Location CurrentLocation
+        {
+            get => _currentLocation;
+            private set
+            {
+                _currentLocation = value;
+                RaisePropertyChanged(nameof(CurrentLocation));
+            }
+        }
+
+        /*
+            Methods
+        */
+
+        protected override async Task Load()
+        {
+            try
+            {
+                IsLoading = true;
+                var filter = await FilterService.GetFilter();
+                await Task.WhenAll(DoFetchLocations(filter), LoadClosesLocation(true));
+            }
+            finally
+            {
+                IsLoading = false;
+            }
+        }
+
+        /// <summary>
+        /// All stations of the filter in one page.
+        /// </summary>
+        public async Task DoFetchLocations(FilterRequest filter)
+        {
+            Filter = filter;
+            var locations = await LocationService.FetchLocations(filter);
+            Items = locations?.OfType<LocationResponse>().ToObservableCollection() ?? [];
+        }
+
+        public async Task LoadClosesLocation(bool allowCachedLocation)
+        {
+            CurrentLocation = await GeolocationService.GetLastLocation(false);
+            var location = await LocationService.FetchClosesLocation(allowCachedLocation, Filter);
+            if (location is not null)
+                ClosesLocationUpdated(location, true);
+        }
+
+        public void ClosesLocationUpdated(LocationResponse locationResponse) => ClosesLocationUpdated(locationResponse, true);
+
+        public void ClosesLocationUpdated(LocationResponse locationResponse, bool collapsed)
+        {
+            ClosesLocation = new ClosesLocationListItem(locationResponse);
+            Collapsed = collapsed;
+        }
+
+        public void OnLocationPermissionGranted() => _ = LoadClosesLocation(false);
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Freed.Core.Attributes;
+using Freed.Core.BL.Sections;
+using MvvmCross.ViewModels;
+using TorbeZo.Core.BL.SectionItems;
+using TorbeZo.Core.Commands;
+using TorbeZo.Core.Common;
+using TorbeZo.Core.SAL.Inputs.Account;
+using TorbeZo.Core.SAL.Inputs.OAuth;
+using TorbeZo.Core.ViewModels.Contracts;
+
+namespace TorbeZo.Core.ViewModels.Onboarding
+{
+    /// <summary>
+    /// Last registration step: the personal details. Register creates the account and logs in; a
+    /// value the server rejects shows its error under its field, on every step still open.
+    /// </summary>
+    internal class PersonalInfoViewModel(CmsService cmsService, IAccountApi accountApi, ITokenHolder tokenHolder)
+        : AppViewModel, IMvxViewModel<CreateAccountRequest>, IValidationViewModel
+    {
+        private CountryListItem[] _countries = [];
+
+        /*
+            Properties
+        */
+
+        private CmsService CmsService { get; } = cmsService;
+        private IAccountApi AccountApi { get; } = accountApi;
+        private ITokenHolder TokenHolder { get; } = tokenHolder;
+
+        private CreateAccountRequest Request { get; set; }
+
+        public override SectionsLoadPosition SectionsLoadPosition => SectionsLoadPosition.Batch;
+
+        public override FreedCommand[] FooterCommands => [C_Register];
+
+        private FreedCommand C_Register { get; set; }
+
+        public void Prepare(CreateAccountRequest parameter) => Request = parameter;
+
+        protected override async Task Load()
+        {
+            try
+            {
+                IsLoading = true;
+                _countries = await CmsService.FetchCountriesListItems();
+            }
+            finally
+            {
+                IsLoading = false;
+            }
+        }
+
+        public override IEnumerable<IListItem> CreateSections()
+        {
+            yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
+            yield return new InfoListItem(T_Info);
+            yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
+            yield return new SubTitleListItem(T_PersonalDetails);
+            yield return Input(ValidationType.FirstName, T_FirstName, Request.FirstName, v => Request.FirstName = v);
+            yield return Input(ValidationType.LastName, T_LastName, Request.LastName, v => Request.LastName = v);
+            yield return new DateTimeSectionItem
+            {
+                Title = T_DateOfBirth,
+                Placeholder = T_DateOfBirth,
+                Value = Request.DateOfBirth,
+                OnValueChanged = (si, v) => Request.DateOfBirth = v?.Date
+            };
+            yield return Input(ValidationType.PhoneNumber, T_PhoneNumber, Request.PhoneNumber, v => Request.PhoneNumber = v, KeyboardType.Phone);
+            yield return Input(ValidationType.CompanyName, T_CompanyName, Request.CompanyName, v => Request.CompanyName = v);
+            yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
+            yield return new SubTitleListItem(T_Address);
+            yield return Input(ValidationType.Street, T_Street, Request.Street, v => Request.Street = v);
+            yield return new SplitInputSectionItem
+            {
+                LeftSectionItem = Input(ValidationType.HouseNumber, T_HouseNumber, Request.HouseNumber, v => Request.HouseNumber = v, KeyboardType.Number),
+                RightSectionItem = Input(ValidationType.HouseNumberAddition, T_HouseNumberAddition, Request.HouseNumberAddition, v => Request.HouseNumberAddition = v)
+            };
+            yield return new SplitInputSectionItem
+            {
+                LeftSectionItem = Input(ValidationType.ZipCode, T_ZipCode, Request.ZipCode, v => Request.ZipCode = v),
+                RightSectionItem = Input(ValidationType.City, T_City, Request.City, v => Request.City = v)
+            };
+            yield return new SelectSectionItem<IListItem>
+            {
+                Title = T_Country,
+                Placeholder = T_Country,
+                ListItems = _countries,
+                Value = _countries.FirstOrDefault(i => i.CountryResponse.Title == Request.Country),
+                OnValueChanged = (si, v) => Request.Country = (v as CountryListItem)?.CountryResponse.Title ?? string.Empty
+            };
+            yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
+        }
+
+        private static OGInputSectionItem Input(ValidationType type, string placeholder, string value, Action<string> onValueChanged,
+            KeyboardType keyboardType = KeyboardType.Text) => new()
+        {
+            ValidationType = type,
+            Placeholder = placeholder,
+            Value = value,
+            KeyboardType = keyboardType,
+            ReturnAction = KeyboardReturnAction.Next,
+            OnValueChanged = (si, v) => onValueChanged(v)
+        };
+
+        /*
+            Methods
+        */
+
+        protected override void CreateCommands()
+        {
+            base.CreateCommands();
+            C_Register = new LoaderCommand($"{GetType().FullName}_Register", DoRegister) { Text = T_Register };
+        }
+
+        private async Task DoRegister(object param)
+        {
+            try
+            {
+                if (!await AccountApi.CreateAccount(Request))
+                    return;
+
+                await TokenHolder.Login(new LoginRequest { Email = Request.Email, Password = Request.Password });
+                NavigationService.ClearStackAndContinueWith(() => NavigationService.Navigate<MainViewModel>());
+            }
+            catch (Exception e) when (e is RestException || (e as AggregateException)?.GetException() is RestException)
+            {
+                var restException = e as RestException ?? (RestException)((AggregateException)e).GetException();
+                Request.ValidationHelpers = Utils.GetValidationHelpersFromAccountException(restException.Content);
+                if (Request.ValidationHelpers.Length == 0)
+                {
+                    restException.HandleException();
+                    return;
+                }
+
+                foreach (var viewModel in NavigationService.GetViewModels<AppViewModel>().OfType<IValidationViewModel>())
+                    viewModel.UpdateSections(Request.ValidationHelpers);
+            }
+        }
+
+        /*
+            Public properties
+        */
+
+        public string T_Info { get; private set; }
+        public string T_PersonalDetails { get; private set; }
+        public string T_FirstName { get; private set; }
+        public string T_LastName { get; private set; }
+        public string T_DateOfBirth { get; private set; }
+        public string T_PhoneNumber { get; private set; }
+        public string T_CompanyName { get; private set; }
+        public string T_Address { get; private set; }
+        public string T_Street { get; private set; }
+        public string T_HouseNumber { get; private set; }
+        public string T_HouseNumberAddition { get; private set; }
+        public string T_ZipCode { get; private set; }
+        public string T_City { get; private set; }
+        [Translate("Common_Country")]
+        public string T_Country { get; private set; }
+        [Translate("Common_Register")]
+        public string T_Register { get; private set; }
+    }
+}

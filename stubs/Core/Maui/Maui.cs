@@ -1,0 +1,216 @@
+// Stand-in for the Microsoft.Maui Essentials members the app calls. On plain net10.0 the served
+// package throws for them, so the phone (stubs/Host, the tests) sets their state here.
+
+namespace Microsoft.Maui.Storage
+{
+    public interface IPreferences
+    {
+        T Get<T>(string key, T defaultValue, string sharedName = null);
+        void Set<T>(string key, T value, string sharedName = null);
+        void Remove(string key, string sharedName = null);
+    }
+
+    /// <summary>
+    /// Keeps values per shared name; with a file path they survive a restart.
+    /// </summary>
+    public class PreferencesStore(string filePath = null) : IPreferences
+    {
+        private readonly Dictionary<string, Newtonsoft.Json.Linq.JToken> _values = Load(filePath);
+
+        private static Dictionary<string, Newtonsoft.Json.Linq.JToken> Load(string path) =>
+            path != null && File.Exists(path)
+                ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Newtonsoft.Json.Linq.JToken>>(File.ReadAllText(path))
+                : new();
+
+        private static string Name(string key, string sharedName) => (sharedName ?? string.Empty) + "/" + key;
+
+        public T Get<T>(string key, T defaultValue, string sharedName = null)
+        {
+            lock (_values)
+                return _values.TryGetValue(Name(key, sharedName), out var value) ? value.ToObject<T>() : defaultValue;
+        }
+
+        public void Set<T>(string key, T value, string sharedName = null)
+        {
+            if (value is null)
+            {
+                Remove(key, sharedName);
+                return;
+            }
+
+            lock (_values)
+            {
+                _values[Name(key, sharedName)] = Newtonsoft.Json.Linq.JToken.FromObject(value);
+                Save();
+            }
+        }
+
+        public void Remove(string key, string sharedName = null)
+        {
+            lock (_values)
+            {
+                _values.Remove(Name(key, sharedName));
+                Save();
+            }
+        }
+
+        private void Save()
+        {
+            if (filePath != null)
+                File.WriteAllText(filePath, Newtonsoft.Json.JsonConvert.SerializeObject(_values));
+        }
+    }
+}
+
+namespace Microsoft.Maui.Networking
+{
+    public enum NetworkAccess
+    {
+        Unknown,
+        None,
+        Local,
+        ConstrainedInternet,
+        Internet
+    }
+
+    public enum ConnectionProfile
+    {
+        Unknown,
+        WiFi
+    }
+
+    public class ConnectivityChangedEventArgs(NetworkAccess access, IEnumerable<ConnectionProfile> connectionProfiles) : EventArgs
+    {
+        public NetworkAccess NetworkAccess { get; } = access;
+
+        public IEnumerable<ConnectionProfile> ConnectionProfiles { get; } = connectionProfiles;
+    }
+
+    public static class Connectivity
+    {
+        public static NetworkAccess NetworkAccess { get; private set; } = NetworkAccess.Internet;
+
+        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+
+        /// <summary>
+        /// The phone's network switch.
+        /// </summary>
+        public static void SetNetworkAccess(NetworkAccess access)
+        {
+            NetworkAccess = access;
+            ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(access, [ConnectionProfile.WiFi]));
+        }
+    }
+}
+
+namespace Microsoft.Maui.ApplicationModel
+{
+    public static class MainThread
+    {
+        /// <summary>
+        /// Runs an action on the phone's UI thread; without a phone it runs at once.
+        /// </summary>
+        public static Action<Action> Dispatcher { get; set; }
+
+        public static void BeginInvokeOnMainThread(Action action)
+        {
+            if (Dispatcher == null)
+                action();
+            else
+                Dispatcher(action);
+        }
+
+        public static Task InvokeOnMainThreadAsync(Action action)
+        {
+            var done = new TaskCompletionSource();
+            BeginInvokeOnMainThread(() =>
+            {
+                try
+                {
+                    action();
+                    done.SetResult();
+                }
+                catch (Exception e)
+                {
+                    done.SetException(e);
+                }
+            });
+            return done.Task;
+        }
+    }
+
+    public enum BrowserLaunchMode
+    {
+        SystemPreferred,
+        External
+    }
+
+    public static class Browser
+    {
+        /// <summary>
+        /// Where the phone shows an opened page; by default it is written to the console.
+        /// </summary>
+        public static Action<string> Opened { get; set; } = url => Console.WriteLine("Opened " + url);
+
+        public static Task<bool> OpenAsync(string uri, BrowserLaunchMode launchMode = BrowserLaunchMode.SystemPreferred)
+        {
+            Opened?.Invoke(uri);
+            return Task.FromResult(true);
+        }
+    }
+}
+
+namespace Microsoft.Maui.Devices
+{
+    public readonly record struct DevicePlatform(string Name)
+    {
+        public static DevicePlatform Android { get; } = new("Android");
+        public static DevicePlatform iOS { get; } = new("iOS");
+        public static DevicePlatform Unknown { get; } = new("Unknown");
+
+        public override string ToString() => Name;
+    }
+
+    /// <summary>
+    /// The phone is an Android 14 device.
+    /// </summary>
+    public static class DeviceInfo
+    {
+        public static DevicePlatform Platform { get; set; } = DevicePlatform.Android;
+
+        public static Version Version { get; set; } = new(14, 0);
+    }
+}
+
+namespace Microsoft.Maui.Devices.Sensors
+{
+    public class Location(double latitude, double longitude)
+    {
+        public double Latitude { get; } = latitude;
+
+        public double Longitude { get; } = longitude;
+    }
+
+    public class GeolocationLocationChangedEventArgs(Location location) : EventArgs
+    {
+        public Location Location { get; } = location;
+    }
+
+    /// <summary>
+    /// The phone's position fix; unknown until the phone reports one.
+    /// </summary>
+    public static class Geolocation
+    {
+        private static Location _location;
+
+        public static event EventHandler<GeolocationLocationChangedEventArgs> LocationChanged;
+
+        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(_location);
+
+        public static void SetLocation(Location location)
+        {
+            _location = location;
+            LocationChanged?.Invoke(null, new GeolocationLocationChangedEventArgs(location));
+        }
+    }
+}
