@@ -60,8 +60,8 @@ namespace Freed.Core
     {
         protected BaseApplication()
         {
-            Mvx.IoCProvider ??= new MvxIoCContainer();
-            Mvx.IoCProvider.RegisterSingleton<IFreedApplication>(this);
+            MvvmCross.Mvx.IoCProvider ??= new MvxIoCContainer();
+            MvvmCross.Mvx.IoCProvider.RegisterSingleton<IFreedApplication>(this);
             StringHelper.Lookup = (key, language) => TranslationController<TTranslation>.Instance.Find(key, language);
         }
 
@@ -84,7 +84,7 @@ namespace Freed.Core
 
         public void Start() => StartApp();
 
-        protected virtual void StartApp() => Mvx.IoCProvider.Resolve<IFreedNavigationService>().Navigate<TSplash>();
+        protected virtual void StartApp() => MvvmCross.Mvx.IoCProvider.Resolve<IFreedNavigationService>().Navigate<TSplash>();
 
         protected virtual Type[] GetModuleTypes() => [];
 
@@ -108,28 +108,28 @@ namespace Freed.Core
 
         private static void RegisterDefault<T>(Func<T> create) where T : class
         {
-            if (!Mvx.IoCProvider.CanResolve<T>())
-                Mvx.IoCProvider.RegisterSingleton(create());
+            if (!MvvmCross.Mvx.IoCProvider.CanResolve<T>())
+                MvvmCross.Mvx.IoCProvider.RegisterSingleton(create());
         }
 
-        protected void Register<T>() where T : class => Mvx.IoCProvider.RegisterSingleton(Construct<T>());
+        protected void Register<T>() where T : class => MvvmCross.Mvx.IoCProvider.RegisterSingleton(Construct<T>());
 
-        protected void Register<T>(T instance) where T : class => Mvx.IoCProvider.RegisterSingleton(instance);
+        protected void Register<T>(T instance) where T : class => MvvmCross.Mvx.IoCProvider.RegisterSingleton(instance);
 
         protected void Register<TInterface, TImpl>() where TInterface : class where TImpl : class, TInterface =>
-            Mvx.IoCProvider.RegisterSingleton<TInterface>(Construct<TImpl>());
+            MvvmCross.Mvx.IoCProvider.RegisterSingleton<TInterface>(Construct<TImpl>());
 
-        protected void RegisterLazy<T>() where T : class => Mvx.IoCProvider.LazyConstructAndRegisterSingleton<T, T>();
+        protected void RegisterLazy<T>() where T : class => MvvmCross.Mvx.IoCProvider.LazyConstructAndRegisterSingleton<T, T>();
 
         protected void RegisterLazy<TInterface, TImpl>() where TInterface : class where TImpl : class, TInterface =>
-            Mvx.IoCProvider.LazyConstructAndRegisterSingleton<TInterface, TImpl>();
+            MvvmCross.Mvx.IoCProvider.LazyConstructAndRegisterSingleton<TInterface, TImpl>();
 
-        protected T Construct<T>() where T : class => Mvx.IoCProvider.IoCConstruct<T>();
+        protected T Construct<T>() where T : class => MvvmCross.Mvx.IoCProvider.IoCConstruct<T>();
     }
 
     public static class DependencyResolver
     {
-        public static T Resolve<T>() where T : class => Mvx.IoCProvider.Resolve<T>();
+        public static T Resolve<T>() where T : class => MvvmCross.Mvx.IoCProvider.Resolve<T>();
     }
 
     /// <summary>
@@ -142,7 +142,7 @@ namespace Freed.Core
         /// <summary>
         /// Each app (container) has its own store, as each install has its own files.
         /// </summary>
-        private static ConcurrentDictionary<Type, ConcurrentDictionary<string, object>> Tables => Stores.GetOrCreateValue(Mvx.IoCProvider);
+        private static ConcurrentDictionary<Type, ConcurrentDictionary<string, object>> Tables => Stores.GetOrCreateValue(MvvmCross.Mvx.IoCProvider);
 
         public static void SaveItems<T>(T[] items) where T : IEntity
         {
@@ -171,7 +171,7 @@ namespace Freed.Core
 
         private static readonly ConditionalWeakTable<IMvxIoCProvider, TranslationController<T>> Instances = new();
 
-        public static TranslationController<T> Instance => Instances.GetOrCreateValue(Mvx.IoCProvider);
+        public static TranslationController<T> Instance => Instances.GetOrCreateValue(MvvmCross.Mvx.IoCProvider);
 
         public T[] GetTranslations() => _translations ??= Database.GetItems<T>().ToArray();
 

@@ -175,7 +175,7 @@ namespace Freed.Core.Attributes
         /// <summary>
         /// The live view model of this tab.
         /// </summary>
-        public ViewModel ViewModel => Mvx.IoCProvider?.Resolve<IFreedNavigationService>().GetViewModels<ViewModel>()
+        public ViewModel ViewModel => MvvmCross.Mvx.IoCProvider?.Resolve<IFreedNavigationService>().GetViewModels<ViewModel>()
             .LastOrDefault(vm => vm.GetType().GetCustomAttribute<TabViewModelAttribute>(true) is { } a && a.GroupName == GroupName && a.TabIndex == TabIndex);
     }
 

@@ -10,3 +10,8 @@ namespace Freed.Core.Interactions { internal static class Namespace { } }
 namespace Freed.Core.Resources.Strings { internal static class Namespace { } }
 namespace Freed.Core.Services.Contracts { internal static class Namespace { } }
 namespace Freed.Core.UI.Cms.Contents { internal static class Namespace { } }
+namespace Freed.Core.Contracts { internal static class Namespace { } }
+namespace Freed.Core.Events.Args { internal static class Namespace { } }
+namespace Freed.Core.Mvx { internal static class Namespace { } }
+namespace Freed.Core.ViewModels.Helpers { internal static class Namespace { } }
+namespace Freed.Core.ViewModels.UI { internal static class Namespace { } }

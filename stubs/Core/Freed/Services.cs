@@ -79,19 +79,19 @@ namespace Freed.Core.Services
         internal event Action<IMvxViewModel> Closed;
 
         private static IMvxViewPresenter Presenter =>
-            Mvx.IoCProvider.CanResolve<IMvxViewPresenter>() ? Mvx.IoCProvider.Resolve<IMvxViewPresenter>() : null;
+            MvvmCross.Mvx.IoCProvider.CanResolve<IMvxViewPresenter>() ? MvvmCross.Mvx.IoCProvider.Resolve<IMvxViewPresenter>() : null;
 
         public Task Navigate<TViewModel>(object bundle = null, CancellationToken cancellationToken = default) where TViewModel : IMvxViewModel =>
             Navigate(typeof(TViewModel));
 
         public Task Navigate<TViewModel, TParameter>(TParameter parameter) where TViewModel : IMvxViewModel<TParameter>
         {
-            var viewModel = (TViewModel)Mvx.IoCProvider.IoCConstruct(typeof(TViewModel));
+            var viewModel = (TViewModel)MvvmCross.Mvx.IoCProvider.IoCConstruct(typeof(TViewModel));
             viewModel.Prepare(parameter);
             return Navigate(viewModel);
         }
 
-        public Task Navigate(Type viewModelType) => Navigate((IMvxViewModel)Mvx.IoCProvider.IoCConstruct(viewModelType));
+        public Task Navigate(Type viewModelType) => Navigate((IMvxViewModel)MvvmCross.Mvx.IoCProvider.IoCConstruct(viewModelType));
 
         /// <summary>
         /// The view is shown first, then the view model starts loading.
@@ -166,7 +166,7 @@ namespace Freed.Core.Services
         private readonly Queue<DialogViewModel> _waiting = new();
         private DialogViewModel _open;
 
-        private static NavigationService Navigation => (NavigationService)Mvx.IoCProvider.Resolve<IFreedNavigationService>();
+        private static NavigationService Navigation => (NavigationService)MvvmCross.Mvx.IoCProvider.Resolve<IFreedNavigationService>();
 
         public void RaiseDialog(string title, string body, params FreedCommand[] buttons)
         {

@@ -87,7 +87,7 @@ namespace Freed.Core.ViewModels
 
         protected virtual bool RequireData => false;
 
-        protected IFreedNavigationService NavigationService => Mvx.IoCProvider.Resolve<IFreedNavigationService>();
+        protected IFreedNavigationService NavigationService => MvvmCross.Mvx.IoCProvider.Resolve<IFreedNavigationService>();
 
         public FreedCommand C_Close { get; protected set; }
 
@@ -103,14 +103,14 @@ namespace Freed.Core.ViewModels
         {
         }
 
-        protected T GetService<T>() where T : class => Mvx.IoCProvider.Resolve<T>();
+        protected T GetService<T>() where T : class => MvvmCross.Mvx.IoCProvider.Resolve<T>();
 
         protected Task Navigate(Type viewModelType) => NavigationService.Navigate(viewModelType);
 
         protected void GoBack() => NavigationService.Close(this);
 
         protected void RaiseDialog(string title, string body, params FreedCommand[] buttons) =>
-            Mvx.IoCProvider.Resolve<IDialogService>().RaiseDialog(title, body, buttons);
+            MvvmCross.Mvx.IoCProvider.Resolve<IDialogService>().RaiseDialog(title, body, buttons);
 
         protected static ObservableCollection<T> ToObservableCollection<T>(IEnumerable<T> items) => items.ToObservableCollection();
 
@@ -142,6 +142,17 @@ namespace Freed.Core.ViewModels
 
     public abstract class SplashViewModel : ViewModel
     {
+        /// <summary>
+        /// Set once the splash has sent the user on; its screen then leaves the stack.
+        /// </summary>
+        public bool HasNavigated { get; private set; }
+
+        protected new Task Navigate(Type viewModelType)
+        {
+            HasNavigated = true;
+            return base.Navigate(viewModelType);
+        }
+
         protected override Task Load()
         {
             DoNavigate();

@@ -1,6 +1,41 @@
 // Stand-in for the Microsoft.Maui Essentials members the app calls. On plain net10.0 the served
 // package throws for them, so the phone (stubs/Host, the tests) sets their state here.
 
+namespace Microsoft.Maui
+{
+    /// <summary>
+    /// A platform event heard only by the app installed now (the current container), so an app
+    /// that was replaced hears nothing.
+    /// </summary>
+    internal class InstallEvent<TArgs>
+    {
+        private readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, List<EventHandler<TArgs>>> _handlers = new();
+
+        private List<EventHandler<TArgs>> Current => _handlers.GetOrCreateValue(MvvmCross.Mvx.IoCProvider ?? (object)this);
+
+        public void Add(EventHandler<TArgs> handler)
+        {
+            lock (_handlers)
+                Current.Add(handler);
+        }
+
+        public void Remove(EventHandler<TArgs> handler)
+        {
+            lock (_handlers)
+                Current.Remove(handler);
+        }
+
+        public void Raise(TArgs args)
+        {
+            EventHandler<TArgs>[] handlers;
+            lock (_handlers)
+                handlers = Current.ToArray();
+            foreach (var handler in handlers)
+                handler(null, args);
+        }
+    }
+}
+
 namespace Microsoft.Maui.Storage
 {
     public interface IPreferences
@@ -88,9 +123,15 @@ namespace Microsoft.Maui.Networking
 
     public static class Connectivity
     {
+        private static readonly Microsoft.Maui.InstallEvent<ConnectivityChangedEventArgs> Changed = new();
+
         public static NetworkAccess NetworkAccess { get; private set; } = NetworkAccess.Internet;
 
-        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
+        public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged
+        {
+            add => Changed.Add(value);
+            remove => Changed.Remove(value);
+        }
 
         /// <summary>
         /// The phone's network switch.
@@ -98,7 +139,7 @@ namespace Microsoft.Maui.Networking
         public static void SetNetworkAccess(NetworkAccess access)
         {
             NetworkAccess = access;
-            ConnectivityChanged?.Invoke(null, new ConnectivityChangedEventArgs(access, [ConnectionProfile.WiFi]));
+            Changed.Raise(new ConnectivityChangedEventArgs(access, [ConnectionProfile.WiFi]));
         }
     }
 }
@@ -111,6 +152,13 @@ namespace Microsoft.Maui.ApplicationModel
         /// Runs an action on the phone's UI thread; without a phone it runs at once.
         /// </summary>
         public static Action<Action> Dispatcher { get; set; }
+
+        /// <summary>
+        /// Tells whether the caller is on the phone's UI thread; without a phone every thread is.
+        /// </summary>
+        public static Func<bool> IsMainThreadCheck { get; set; }
+
+        public static bool IsMainThread => IsMainThreadCheck?.Invoke() ?? true;
 
         public static void BeginInvokeOnMainThread(Action action)
         {
@@ -201,16 +249,25 @@ namespace Microsoft.Maui.Devices.Sensors
     /// </summary>
     public static class Geolocation
     {
+        private static readonly InstallEvent<GeolocationLocationChangedEventArgs> Changed = new();
         private static Location _location;
 
-        public static event EventHandler<GeolocationLocationChangedEventArgs> LocationChanged;
+        public static event EventHandler<GeolocationLocationChangedEventArgs> LocationChanged
+        {
+            add => Changed.Add(value);
+            remove => Changed.Remove(value);
+        }
 
         public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(_location);
 
+        /// <summary>
+        /// The phone's position fix; null forgets it.
+        /// </summary>
         public static void SetLocation(Location location)
         {
             _location = location;
-            LocationChanged?.Invoke(null, new GeolocationLocationChangedEventArgs(location));
+            if (location != null)
+                Changed.Raise(new GeolocationLocationChangedEventArgs(location));
         }
     }
 }

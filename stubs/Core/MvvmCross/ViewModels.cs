@@ -1,6 +1,7 @@
 // Stand-in for MvvmCross view models, requests, presentation hints and the view presenter that
 // the platform side plugs in.
 using System.ComponentModel;
+using Microsoft.Maui.ApplicationModel;
 using MvvmCross.Presenters.Hints;
 using MvvmCross.ViewModels;
 
@@ -20,13 +21,24 @@ namespace MvvmCross.ViewModels
 
     public interface IMvxApplication
     {
+        void Initialize();
+        void Start();
     }
 
     public abstract class MvxViewModel : IMvxViewModel
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public void RaisePropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        /// <summary>
+        /// Raised on the UI thread, where the views listen.
+        /// </summary>
+        public void RaisePropertyChanged(string propertyName)
+        {
+            if (MainThread.IsMainThread)
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            else
+                MainThread.BeginInvokeOnMainThread(() => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName)));
+        }
 
         public virtual void ViewAppeared()
         {

@@ -15,7 +15,6 @@ using TorbeZo.Android.UI.Views.Text;
 using TorbeZo.Core.SAL.Responses.Account;
 using TorbeZo.Core.UI;
 using TorbeZo.Core.ViewModels.Account;
-using Dimensions = TorbeZo.Android.Common.Dimensions;
 
 namespace TorbeZo.Android.Screens.Account
 {

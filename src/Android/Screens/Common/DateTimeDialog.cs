@@ -19,7 +19,6 @@ using Freed.Android.Utils;
 using Freed.Core.BL;
 using TorbeZo.Core.ViewModels.Locations;
 using Freed.Android.Base.Mvx.Extensions;
-using TorbeZo.Core.UI.Enumerations;
 using TorbeZo.Core;
 
 namespace TorbeZo.Android.Screens.Common;

@@ -8,7 +8,6 @@ using Android.Widget;
 using TorbeZo.Android.Common;
 using TorbeZo.Android.Screens;
 using TorbeZo.Android.Screens.Base;
-using TorbeZo.Android.UI.Views.Fields;
 using TorbeZo.Core;
 using TorbeZo.Core.BL;
 using TorbeZo.Core.BL.ListItems;

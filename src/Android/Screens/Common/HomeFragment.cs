@@ -11,10 +11,8 @@ using TorbeZo.Android.UI.Components.NavigationBar;
 using TorbeZo.Android.UI.ViewHolders;
 using TorbeZo.Core.BL.ListItems;
 using TorbeZo.Core.SAL.Responses.Account;
-using TorbeZo.Core.UI.Enumerations;
 using TorbeZo.Core.ViewModels.Common;
 using TorbeZo.Core.BL.SectionItems;
-using TorbeZo.Android.Common.Tabs;
 
 namespace TorbeZo.Android.Screens.Common;
 

@@ -6,7 +6,6 @@ using Android.Widget;
 using TorbeZo.Android.Common;
 using TorbeZo.Android.UI.Components.Buttons;
 using TorbeZo.Android.UI.Views;
-using TorbeZo.Android.UI.Views.Base;
 using TorbeZo.Core.Commands;
 using TorbeZo.Core.Common;
 using Freed.Android.UI;

@@ -10,7 +10,6 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using TorbeZo.Android.Common;
 using TorbeZo.Android.UI.Views;
-using TorbeZo.Android.UI.Views.Base;
 using TorbeZo.Android.UI.Views.Text;
 using TorbeZo.Core.Common;
 using TorbeZo.Core.UI;

@@ -84,7 +84,7 @@ namespace TorbeZo.Core.ViewModels.Onboarding
                 LeftSectionItem = Input(ValidationType.ZipCode, T_ZipCode, Request.ZipCode, v => Request.ZipCode = v),
                 RightSectionItem = Input(ValidationType.City, T_City, Request.City, v => Request.City = v)
             };
-            yield return new SelectSectionItem<IListItem>
+            yield return new OGSelectSectionItem
             {
                 Title = T_Country,
                 Placeholder = T_Country,
