@@ -9,6 +9,8 @@ Console.WriteLine("Commands: tap N | type N TEXT | back | scroll N | location LA
 if (args.Length > 0)
     Run(args);
 Device.Launch(typeof(TorbeZo.Android.MainApplication).Assembly);
+foreach (var screenLine in Device.Screen())
+    Console.WriteLine(screenLine);
 Show();
 
 while (Console.ReadLine() is { } line)
@@ -58,9 +60,20 @@ static bool Run(string[] words)
     }
 }
 
+// Prints the screen once it has settled: the app may still be waiting on the server when the
+// phone's UI thread is idle.
 static void Show()
 {
     Device.WaitIdle();
-    foreach (var screenLine in Device.Screen())
+    var screen = Device.Screen();
+    var until = DateTime.UtcNow.AddSeconds(10);
+    for (var unchanged = 0; unchanged < 3 && DateTime.UtcNow < until; Thread.Sleep(200))
+    {
+        var next = Device.Screen();
+        unchanged = next.SequenceEqual(screen) ? unchanged + 1 : 0;
+        screen = next;
+    }
+    foreach (var screenLine in screen)
         Console.WriteLine(screenLine);
 }
+

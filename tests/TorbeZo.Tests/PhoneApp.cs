@@ -41,6 +41,29 @@ internal static class PhoneApp
         Assert.True(Device.TapText(text), Text);
     }
 
+    /// <summary>
+    /// Taps the last tappable line that reads exactly this text, such as a footer button.
+    /// </summary>
+    public static void TapButton(string text)
+    {
+        ScreenLine line = null;
+        Device.WaitFor(() => (line = Device.ScreenLines().LastOrDefault(l => l.Tappable && l.Text.Trim() == text)) != null, Timeout);
+        Assert.True(line != null && Device.Tap(line.Number), $"No button \"{text}\"; the phone shows:\n{Text}");
+    }
+
+    public static bool IsEnabled(string text) => Device.ScreenLines().Last(l => l.Text.Trim().StartsWith(text)) is { Tappable: true } line && !line.Text.EndsWith("(disabled)");
+
+    /// <summary>
+    /// Types into the input that shows this hint.
+    /// </summary>
+    public static void Type(string hint, string text)
+    {
+        WaitFor($"[input] {hint}:");
+        Assert.True(Device.Type(Device.Find($"[input] {hint}:"), text), Text);
+    }
+
+    public static T Resolve<T>() where T : class => MvvmCross.Mvx.IoCProvider.Resolve<T>();
+
     public static void WaitFor(string text) =>
         Assert.True(Device.WaitFor(() => Device.Find(text) > 0, Timeout), $"Expected \"{text}\"; the phone shows:\n{Text}");
 }

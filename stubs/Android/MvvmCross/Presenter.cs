@@ -244,12 +244,12 @@ namespace MvvmCross.Platforms.Android.Presenters
                 else if (typeof(Fragment).IsAssignableFrom(viewType))
                     ShowTab(viewType, (MvxViewModelInstanceRequest)request);
                 else
-                    ShowActivity(viewType, viewModel);
+                    ShowActivity(viewType, viewModel, request.PresentationValues.ContainsKey("ClearStack"));
             });
             return Task.CompletedTask;
         }
 
-        private static void ShowActivity(Type viewType, IMvxViewModel viewModel)
+        private static void ShowActivity(Type viewType, IMvxViewModel viewModel, bool clearStack)
         {
             // The launcher activity is already showing and waits for its view model.
             if (Device.Top is IMvxView { ViewModel: null } waiting && waiting.GetType() == viewType)
@@ -260,6 +260,8 @@ namespace MvvmCross.Platforms.Android.Presenters
             }
             var context = (Context)Device.Top ?? Application.Context;
             var intent = MvxActivity.CreateIntent(context, viewType, viewModel);
+            if (clearStack)
+                intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
             if (Device.Top == null)
                 Device.Start(viewType, intent);
             else

@@ -75,6 +75,7 @@ namespace Freed.Core.Services
     public class NavigationService : IFreedNavigationService
     {
         private readonly List<IMvxViewModel> _live = new();
+        private bool _clearStack;
 
         internal event Action<IMvxViewModel> Closed;
 
@@ -100,8 +101,14 @@ namespace Freed.Core.Services
         {
             lock (_live)
                 _live.Add(viewModel);
+            var request = new MvxViewModelInstanceRequest(viewModel);
+            if (_clearStack)
+            {
+                _clearStack = false;
+                request.PresentationValues["ClearStack"] = "true";
+            }
             if (Presenter is { } presenter)
-                await presenter.Show(new MvxViewModelInstanceRequest(viewModel));
+                await presenter.Show(request);
             if (viewModel is ViewModel freedViewModel)
                 _ = freedViewModel.Start();
         }
@@ -122,13 +129,17 @@ namespace Freed.Core.Services
 
         public Task ChangePresentation(MvxPresentationHint hint) => Presenter?.ChangePresentation(hint) ?? Task.CompletedTask;
 
+        /// <summary>
+        /// The next view shown replaces every view there is.
+        /// </summary>
         public void ClearStackAndContinueWith(Func<Task> continuation) => Task.Run(async () =>
         {
             IMvxViewModel[] live;
             lock (_live)
-                live = _live.AsEnumerable().Reverse().ToArray();
+                live = _live.ToArray();
             foreach (var viewModel in live)
-                await Close(viewModel);
+                Forget(viewModel);
+            _clearStack = true;
             await continuation();
         });
 

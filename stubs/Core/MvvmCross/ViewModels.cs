@@ -58,6 +58,11 @@ namespace MvvmCross.ViewModels
         public MvxViewModelRequest(Type viewModelType) => ViewModelType = viewModelType;
 
         public Type ViewModelType { get; }
+
+        /// <summary>
+        /// How the view is to be shown, e.g. "ClearStack".
+        /// </summary>
+        public Dictionary<string, string> PresentationValues { get; } = new();
     }
 
     public class MvxViewModelInstanceRequest : MvxViewModelRequest

@@ -6,6 +6,7 @@ using Freed.Core.BL.Sections;
 using TorbeZo.Core.Commands;
 using TorbeZo.Core.Common;
 using TorbeZo.Core.SAL.Inputs.OAuth;
+using TorbeZo.Core.SAL.Responses.Account;
 
 namespace TorbeZo.Core.ViewModels.Onboarding
 {
@@ -48,7 +49,7 @@ namespace TorbeZo.Core.ViewModels.Onboarding
         }
 
         /// <summary>
-        /// A refused login shows the server's error; a good one opens the main screen afresh, so
+        /// A refused login shows the server's reason; a good one opens the main screen afresh, so
         /// its tabs follow the logged-in state.
         /// </summary>
         protected override async void DoNext(object param)
@@ -58,6 +59,12 @@ namespace TorbeZo.Core.ViewModels.Onboarding
                 IsLoading = true;
                 await TokenHolder.Login(CurrentItem);
                 NavigationService.ClearStackAndContinueWith(() => NavigationService.Navigate<MainViewModel>());
+            }
+            catch (AggregateException e) when (e.GetException() is RestException { StatusCode: System.Net.HttpStatusCode.Unauthorized } refused)
+            {
+                // A refused login comes as problem details, whose title and detail are shown.
+                var unauthorized = JsonConvert.DeserializeObject<UnauthorizedResponse>(refused.Content);
+                RaiseDialog(unauthorized.Title, unauthorized.Detail, new DialogCancelCommand());
             }
             catch (AggregateException e) when (e.GetException() is RestException restException)
             {

@@ -62,8 +62,9 @@ namespace TorbeZo.Core.ViewModels.Onboarding
             yield return new SubTitleListItem(T_PersonalDetails);
             yield return Input(ValidationType.FirstName, T_FirstName, Request.FirstName, v => Request.FirstName = v);
             yield return Input(ValidationType.LastName, T_LastName, Request.LastName, v => Request.LastName = v);
-            yield return new DateTimeSectionItem
+            yield return new OGDateTimeSectionItem
             {
+                ValidationType = ValidationType.DateOfBirth,
                 Title = T_DateOfBirth,
                 Placeholder = T_DateOfBirth,
                 Value = Request.DateOfBirth,
