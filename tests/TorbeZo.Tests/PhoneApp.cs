@@ -24,6 +24,24 @@ internal static class PhoneApp
         return server;
     }
 
+    /// <summary>
+    /// Logs in with the seed user and waits for the main screen; the permission pages that
+    /// follow are answered when asked to.
+    /// </summary>
+    public static async Task<TestServer> StartLoggedIn(bool allowPermissions = false)
+    {
+        var server = await Start();
+        Tap("Log in");
+        Type("E-mail address", ServerTests.Email);
+        Type("Password", ServerTests.Password);
+        TapButton("Log in");
+        WaitForScreen("MainActivity", "Hi Demo");
+        foreach (var button in allowPermissions ? new[] { "Allow location", "Allow notifications" } : ["Skip", "Close"])
+            TapButton(button);
+        Assert.True(Device.WaitFor(() => !Text.Contains("== dialog"), Timeout), Text);
+        return server;
+    }
+
     public static string Text => string.Join("\n", Device.Screen());
 
     /// <summary>

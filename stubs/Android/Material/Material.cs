@@ -116,6 +116,7 @@ namespace Google.Android.Material.Tabs
             for (var i = 0; i < _tabs.Count; i++) _tabs[i].Position = i;
             tab.View.LayoutParameters = new LinearLayout.LayoutParams(TabMode == ModeFixed ? 0 : ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.MatchParent, TabMode == ModeFixed ? 1 : 0);
             _strip.AddView(tab.View, position);
+            tab.View.Selected = false;
             if (setSelected) SelectTab(tab);
         }
         public void RemoveTab(Tab tab) => RemoveTabAt(tab.Position);
@@ -221,6 +222,12 @@ namespace Google.Android.Material.Tabs
                 Click += (_, _) => tab.Select();
             }
             internal Tab TabItem { get; }
+            // As on Android, the selected state passes on to the tab's own view.
+            public override bool Selected
+            {
+                get => base.Selected;
+                set { base.Selected = value; if (TabItem.CustomView != null) TabItem.CustomView.Selected = value; }
+            }
             internal void Refresh()
             {
                 RemoveAllViews();

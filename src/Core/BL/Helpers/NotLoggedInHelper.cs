@@ -67,6 +67,16 @@ internal class NotLoggedInHelper : BaseListItem, ITranslatable
         };
     }
 
+    /// <summary>
+    /// A notice for screens that need an account; its button logs in.
+    /// </summary>
+    public ScreenNotification CreateNotice(string title, string body) =>
+        new(title, body, new LoaderCommand(GetType().FullName + "_Notice", _ =>
+        {
+            C_Login.Execute();
+            return System.Threading.Tasks.Task.CompletedTask;
+        }) { Text = T_Login });
+
     private void DoLogin(object obj)
     {
         // Navigates without parameters and cannot be cancelled.

@@ -12,7 +12,8 @@ namespace TorbeZo.Core.ViewModels.Common
 {
     /// <summary>
     /// Host of the main tab bar: opens every view model of its tab group in tab order, leaving out
-    /// the tabs whose index falls below 0 when logged out, and starts on the default tab.
+    /// the tabs whose index falls below 0 when logged out, and starts on the default tab. Then it
+    /// asks for the main permissions.
     /// </summary>
     public class MainViewModel : AppViewModel, ITabViewModel
     {
@@ -61,6 +62,8 @@ namespace TorbeZo.Core.ViewModels.Common
             var defaultTab = tabs.FirstOrDefault(tab => tab.Attribute.IsDefault).Type;
             if (defaultTab is not null)
                 await NavigationService.ChangePresentation(new MvxPagePresentationHint(defaultTab));
+
+            await GetService<PermissionService>().RequestMainPermissions();
         }
     }
 }
