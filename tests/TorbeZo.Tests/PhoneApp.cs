@@ -36,10 +36,18 @@ internal static class PhoneApp
         Type("Password", ServerTests.Password);
         TapButton("Log in");
         WaitForScreen("MainActivity", "Hi Demo");
-        foreach (var button in allowPermissions ? new[] { "Allow location", "Allow notifications" } : ["Skip", "Close"])
+        AnswerPermissions(allowPermissions);
+        return server;
+    }
+
+    /// <summary>
+    /// Answers the permission pages the main screen shows at first.
+    /// </summary>
+    public static void AnswerPermissions(bool allow)
+    {
+        foreach (var button in allow ? new[] { "Allow location", "Allow notifications" } : ["Skip", "Close"])
             TapButton(button);
         Assert.True(Device.WaitFor(() => !Text.Contains("== dialog"), Timeout), Text);
-        return server;
     }
 
     public static string Text => string.Join("\n", Device.Screen());
@@ -76,8 +84,26 @@ internal static class PhoneApp
     /// </summary>
     public static void Type(string hint, string text)
     {
-        WaitFor($"[input] {hint}:");
-        Assert.True(Device.Type(Device.Find($"[input] {hint}:"), text), Text);
+        WaitFor($"[input] {hint}");
+        Assert.True(Device.Type(Device.Find($"[input] {hint}"), text), Text);
+    }
+
+    /// <summary>
+    /// Taps the first line showing target after the first line showing anchor.
+    /// </summary>
+    public static void TapAfter(string anchor, string target)
+    {
+        WaitFor(anchor);
+        var lines = Device.ScreenLines();
+        var from = lines.First(l => l.Text.Contains(anchor)).Number;
+        var line = lines.FirstOrDefault(l => l.Number > from && l.Text.Contains(target));
+        Assert.True(line != null && Device.Tap(line.Number), $"No \"{target}\" after \"{anchor}\"; the phone shows:\n{Text}");
+    }
+
+    public static void OpenStations()
+    {
+        Tap("icontab1");
+        WaitForScreen("MainActivity", "[tab, selected] Map");
     }
 
     public static T Resolve<T>() where T : class => MvvmCross.Mvx.IoCProvider.Resolve<T>();

@@ -235,6 +235,30 @@ internal class FuelingLocationService
         }
     }
 
+    /// <summary>
+    /// Makes the station a favourite or not; a logged-out user is sent to log in. Every screen
+    /// showing favourites hears of the change.
+    /// </summary>
+    public async Task SetFavorite(LocationResponse location, bool isFavorite)
+    {
+        if (!Mvx.IoCProvider.Resolve<Contracts.ITokenHolder>().IsLoggedIn)
+        {
+            BL.Helpers.NotLoggedInHelper.Instance.C_Login.Execute();
+            return;
+        }
+
+        var changed = isFavorite ? await LocationApi.AddFavoriteLocation(location.LocationId) : await LocationApi.RemoveFavoriteLocation(location.LocationId);
+        if (!changed)
+            return;
+
+        location.IsFavorite = isFavorite;
+        var navigation = Mvx.IoCProvider.Resolve<IFreedNavigationService>();
+        foreach (var viewModel in navigation.GetViewModels<IFavoriteUpdatableViewModel>())
+            viewModel.UpdateFavorite(location.LocationId, isFavorite);
+        foreach (var viewModel in navigation.GetViewModels<IFavoriteLocationViewModel>())
+            viewModel.FavoriteUpdated();
+    }
+
     public async Task CheckIn(LocationResponse location)
     {
         // A fault is logged to analytics as a failed check-in and then handled as if the API

@@ -88,9 +88,35 @@ namespace Freed.Android.Base.Mvx.Lifecycle
             MainThread.IsMainThreadCheck = () => Device.IsUiThread;
             Browser.Opened = Device.ReportOpened;
             InteractionsService.PermissionHandler = RequestPermissions;
+            InteractionsService.MediaPicker = PickMedia;
             var app = CreateApp(MvvmCross.Mvx.IoCProvider);
             app.Initialize();
             return app;
+        }
+
+        /// <summary>
+        /// Asks the phone for files; the phone's answer comes back to the top activity.
+        /// </summary>
+        private static Task<byte[][]> PickMedia(int maxItems)
+        {
+            var picked = new TaskCompletionSource<byte[][]>();
+            Device.Invoke(() =>
+            {
+                MvxActivity.ActivityResult = (_, result, data) =>
+                {
+                    var uris = data?.ClipData is { } clip
+                        ? Enumerable.Range(0, clip.ItemCount).Select(i => clip.GetItemAt(i).Uri)
+                        : data?.Data is { } uri ? [uri] : [];
+                    picked.SetResult(result != Result.Ok ? null : uris.Take(maxItems).Select(u =>
+                    {
+                        using var stream = new MemoryStream();
+                        Device.Top!.ContentResolver!.OpenInputStream(u)!.CopyTo(stream);
+                        return stream.ToArray();
+                    }).ToArray());
+                };
+                Device.Top!.StartActivityForResult(new Intent(Intent.ActionGetContent).SetType("image/*").PutExtra(Intent.ExtraAllowMultiple, maxItems > 1), 1);
+            });
+            return picked.Task;
         }
 
         private static Task<PermissionType> RequestPermissions(PermissionType types) => Task.FromResult(Device.Invoke(() =>

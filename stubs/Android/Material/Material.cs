@@ -148,8 +148,9 @@ namespace Google.Android.Material.Tabs
             if (old != null) { old.View.Selected = false; foreach (var l in _listeners.ToList()) l.OnTabUnselected(old); }
             if (tab == null) return;
             tab.View.Selected = true;
-            if (_pager != null && _pager.CurrentItem != tab.Position) _pager.CurrentItem = tab.Position;
+            // As on Android, the pager follows after the listeners added before it was set up.
             foreach (var l in _listeners.ToList()) l.OnTabSelected(tab);
+            if (_pager != null && _pager.CurrentItem != tab.Position) _pager.CurrentItem = tab.Position;
         }
 
         // Tabs are rebuilt from the pager's adapter (one AddTab per page), now and whenever the adapter changes.

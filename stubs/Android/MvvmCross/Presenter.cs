@@ -101,6 +101,18 @@ namespace MvvmCross.Platforms.Android.Views
     public class MvxActivity : FragmentActivity
     {
         internal const string ViewModelKey = "MvxViewModelKey";
+
+        /// <summary>
+        /// Where the answer to an activity started for a result goes.
+        /// </summary>
+        internal static Action<int, Result, Intent> ActivityResult { get; set; }
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            ActivityResult?.Invoke(requestCode, resultCode, data);
+            ActivityResult = null;
+        }
         internal static readonly Dictionary<string, IMvxViewModel> Pending = new();
 
         internal static Intent CreateIntent(Context context, Type activityType, IMvxViewModel viewModel)

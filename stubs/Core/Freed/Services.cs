@@ -66,6 +66,9 @@ namespace Freed.Core.Services
         event EventHandler<PermissionRequestEventArgs> OnPermissionRequest;
 
         void RequestPermission(object sender, RequestPermissionEventArgs args);
+
+        void PickMedia(string title, string message, string[] mimeTypes, MediaPickType type, Action<MediaInteractionPickedEventArgs> onPicked,
+            bool allowCamera, bool allowDocuments, Action onCancelled, int maxItems, Action<Exception> onError);
     }
 
     /// <summary>
@@ -227,6 +230,12 @@ namespace Freed.Core.Services
     {
         public static Func<PermissionType, Task<PermissionType>> PermissionHandler { get; set; }
 
+        /// <summary>
+        /// The phone's picker: gets the most files to pick and answers with their contents, or null
+        /// when cancelled.
+        /// </summary>
+        public static Func<int, Task<byte[][]>> MediaPicker { get; set; }
+
         public event EventHandler<PermissionRequestEventArgs> OnPermissionRequest;
 
         /// <summary>
@@ -237,6 +246,26 @@ namespace Freed.Core.Services
             var granted = PermissionHandler == null ? args.PermissionTypes : await PermissionHandler(args.PermissionTypes);
             OnPermissionRequest?.Invoke(sender, new PermissionRequestEventArgs(args.PermissionTypes, granted));
             args.Callback?.Invoke(granted);
+        }
+
+        /// <summary>
+        /// Lets the user pick up to maxItems files; without a phone nothing can be picked.
+        /// </summary>
+        public async void PickMedia(string title, string message, string[] mimeTypes, MediaPickType type, Action<MediaInteractionPickedEventArgs> onPicked,
+            bool allowCamera, bool allowDocuments, Action onCancelled, int maxItems, Action<Exception> onError)
+        {
+            try
+            {
+                var files = MediaPicker == null ? null : await MediaPicker(type == MediaPickType.Single ? 1 : maxItems);
+                if (files == null)
+                    onCancelled?.Invoke();
+                else
+                    onPicked(new MediaInteractionPickedEventArgs(files.Select(f => new PickedMedia(f))));
+            }
+            catch (Exception e)
+            {
+                onError?.Invoke(e);
+            }
         }
     }
 }

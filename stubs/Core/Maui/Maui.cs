@@ -187,6 +187,28 @@ namespace Microsoft.Maui.ApplicationModel
         }
     }
 
+    public enum NavigationMode
+    {
+        None,
+        Driving
+    }
+
+    public class MapLaunchOptions
+    {
+        public string Name { get; set; }
+
+        public NavigationMode NavigationMode { get; set; }
+    }
+
+    /// <summary>
+    /// The phone's maps app, opened at a place; shown where Browser shows opened pages.
+    /// </summary>
+    public static class Map
+    {
+        public static Task OpenAsync(double latitude, double longitude, MapLaunchOptions options) =>
+            Browser.OpenAsync(FormattableString.Invariant($"geo:{latitude},{longitude}?q={Uri.EscapeDataString(options?.Name ?? string.Empty)}&mode={options?.NavigationMode}"));
+    }
+
     public enum BrowserLaunchMode
     {
         SystemPreferred,

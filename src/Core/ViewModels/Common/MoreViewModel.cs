@@ -34,6 +34,7 @@ namespace TorbeZo.Core.ViewModels.Common
             if (TokenHolder.IsLoggedIn)
             {
                 yield return new MenuItem { Title = T_Statistics, Icon = Images.IconStatistics, ViewModelType = typeof(StatisticsViewModel) };
+                yield return new MenuItem { Title = T_Report, Icon = Images.IconOutage, ViewModelType = typeof(Locations.ReportViewModel) };
             }
             else
             {
@@ -72,6 +73,7 @@ namespace TorbeZo.Core.ViewModels.Common
         */
 
         public string T_Statistics { get; private set; }
+        public string T_Report { get; private set; }
         public string T_AppInfo { get; private set; }
         public string T_AppVersion { get; private set; }
         public string T_Logout { get; private set; }

@@ -1,6 +1,8 @@
 using System.Threading.Tasks;
 using Freed.Core.Attributes;
+using System.Linq;
 using TorbeZo.Core.SAL.Inputs.Location;
+using TorbeZo.Core.SAL.Responses.Locations;
 using TorbeZo.Core.ViewModels.Contracts;
 
 namespace TorbeZo.Core.ViewModels.Locations
@@ -11,7 +13,7 @@ namespace TorbeZo.Core.ViewModels.Locations
     /// </summary>
     [TabViewModel(1, false, "LocationTabGroupName")]
     internal class ListViewModel(FilterService filterService, FuelingLocationService locationService)
-        : ListViewModel<IListItem>, IFilterViewModel
+        : ListViewModel<IListItem>, IFilterViewModel, IFavoriteUpdatableViewModel
     {
         private const int PageSize = 15;
         private string _searchInput;
@@ -76,6 +78,12 @@ namespace TorbeZo.Core.ViewModels.Locations
         }
 
         protected override Task DoLoadData() => Load();
+
+        public void UpdateFavorite(int locationId, bool isFavorite)
+        {
+            foreach (var location in Items?.OfType<LocationResponse>().Where(l => l.LocationId == locationId) ?? [])
+                location.IsFavorite = isFavorite;
+        }
 
         /*
             Public properties

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Freed.Core.Attributes;
+using TorbeZo.Core.BL.SectionItems;
 using TorbeZo.Core.SAL.Inputs.Location;
 using TorbeZo.Core.SAL.Responses.Locations;
 using TorbeZo.Core.ViewModels.Contracts;
@@ -15,12 +16,13 @@ namespace TorbeZo.Core.ViewModels.Locations
     /// </summary>
     [TabViewModel(0, true, "LocationTabGroupName")]
     internal class MapViewModel(FilterService filterService, FuelingLocationService locationService, GeolocationService geolocationService)
-        : AppViewModel, IClosesLocationViewModel, ILocationPermissionViewModel, IFilterViewModel
+        : AppViewModel, IClosesLocationViewModel, ILocationPermissionViewModel, IFilterViewModel, IFavoriteUpdatableViewModel
     {
         private ObservableCollection<LocationResponse> _items;
         private ClosesLocationListItem _closesLocation;
         private bool _collapsed = true;
         private Location _currentLocation;
+        private LocationResponse _searchedLocation;
 
         /*
             Properties
@@ -33,6 +35,23 @@ namespace TorbeZo.Core.ViewModels.Locations
         public FilterRequest Filter { get; private set; }
 
         public FreedCommand C_Filter => FilterService.C_Filter;
+
+        /// <summary>
+        /// The search bar: a chosen station becomes the searched location.
+        /// </summary>
+        public LocationSectionItem LocationSectionItem { get; private set; }
+
+        public FreedCommand C_Search => LocationSectionItem.SearchCommand;
+
+        public LocationResponse SearchedLocation
+        {
+            get => _searchedLocation;
+            private set
+            {
+                _searchedLocation = value;
+                RaisePropertyChanged(nameof(SearchedLocation));
+            }
+        }
 
         public ObservableCollection<LocationResponse> Items
         {
@@ -125,5 +144,37 @@ namespace TorbeZo.Core.ViewModels.Locations
         }
 
         public void OnLocationPermissionGranted() => _ = LoadClosesLocation(false);
+
+        /// <summary>
+        /// A tapped marker's station opens in the card.
+        /// </summary>
+        protected override void DoItemTapped(object obj)
+        {
+            base.DoItemTapped(obj);
+            if (obj is LocationResponse location)
+                ClosesLocationUpdated(location, false);
+        }
+
+        public void UpdateFavorite(int locationId, bool isFavorite)
+        {
+            foreach (var location in Items?.Where(l => l.LocationId == locationId) ?? [])
+                location.IsFavorite = isFavorite;
+        }
+
+        protected override void CreateCommands()
+        {
+            base.CreateCommands();
+            LocationSectionItem = new LocationSectionItem
+            {
+                Placeholder = T_Search,
+                OnValueChanged = (_, station) => SearchedLocation = station as LocationResponse
+            };
+        }
+
+        /*
+            Public properties
+        */
+
+        public string T_Search { get; private set; }
     }
 }

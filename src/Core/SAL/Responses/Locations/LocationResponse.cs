@@ -4,6 +4,7 @@ using System.Linq;
 using Freed.Core.UI;
 using Newtonsoft.Json;
 using TorbeZo.Core.BL.Helpers;
+using TorbeZo.Core.Commands;
 using TorbeZo.Core.Common;
 using TorbeZo.Core.SAL.Responses.CMS;
 using TorbeZo.Core.UI;
@@ -18,6 +19,9 @@ internal class LocationResponse : IListItem, IExtraTrackingInfo, INotifyProperty
 {
     private bool _collapsed = true;
     private bool _isFavorite;
+    private Command _favoriteCommand;
+    private FreedCommand _navigationCommand;
+    private FreedCommand _reportCommand;
 
     [JsonProperty("locationId")]
     public int LocationId { get; set; }
@@ -77,9 +81,41 @@ internal class LocationResponse : IListItem, IExtraTrackingInfo, INotifyProperty
         set
         {
             _isFavorite = value;
+            if (_favoriteCommand is not null)
+                _favoriteCommand.Icon = FavoriteIcon;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsFavorite)));
         }
     }
+
+    private FreedImage FavoriteIcon => IsFavorite ? Images.IconFavoriteSelected : Images.IconFavorite;
+
+    /// <summary>
+    /// A filled heart for a favourite; a tap turns it on or off.
+    /// </summary>
+    public FreedCommand FavoriteCommand => _favoriteCommand ??= new Command(GetType().FullName + "_Favorite",
+        _ => Mvx.IoCProvider.Resolve<FuelingLocationService>().SetFavorite(this, !IsFavorite))
+    {
+        Icon = FavoriteIcon,
+        Type = ButtonType.Icon
+    };
+
+    /// <summary>
+    /// Opens the maps app with a route to the station.
+    /// </summary>
+    public FreedCommand NavigationCommand => _navigationCommand ??= new Command(GetType().FullName + "_Navigate",
+        _ => Map.OpenAsync(Latitude, Longitude, new MapLaunchOptions { Name = Title, NavigationMode = NavigationMode.Driving }))
+    {
+        Icon = Images.IconNavigate,
+        Type = ButtonType.Icon
+    };
+
+    public FreedCommand ReportCommand => _reportCommand ??= new Command(GetType().FullName + "_Report",
+        _ => Mvx.IoCProvider.Resolve<IFreedNavigationService>().Navigate<ViewModels.Locations.ReportViewModel, LocationResponse>(this))
+    {
+        Text = "Common_ReportOutage".Translate(),
+        Icon = Images.IconOutageSmall,
+        Type = ButtonType.Underlined
+    };
 
     /// <summary>
     /// Cards start collapsed.
