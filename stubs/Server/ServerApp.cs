@@ -29,6 +29,7 @@ public static class ServerApp
         var translatesPath = config["TranslatesPath"] is { Length: > 0 } tp ? Path.GetFullPath(tp)
             : FindFile(null, Path.Combine("src", "Core", "Translates.json"));
 
+        builder.Services.AddSingleton(store);
         var app = builder.Build();
         app.Logger.LogInformation("Seed {Seed}; translations {Translations}", seedPath, translatesPath ?? "(not found)");
 

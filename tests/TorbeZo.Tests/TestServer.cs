@@ -21,6 +21,8 @@ internal sealed class TestServer : IAsyncDisposable
 
     public string Url { get; }
 
+    public TorbeZo.Server.Store Store => _app.Services.GetRequiredService<TorbeZo.Server.Store>();
+
     public static async Task<TestServer> Start(int tokenLifetimeSeconds = 3600)
     {
         var app = TorbeZo.Server.ServerApp.Create(["--urls", "http://127.0.0.1:0", $"--TokenLifetimeSeconds={tokenLifetimeSeconds}", "--Logging:LogLevel:Default=Warning"]);

@@ -32,11 +32,15 @@ internal class NotificationService : INotificationController
         });
 
     /// <summary>
-    /// Registers the platform's push token; nothing happens without a token.
+    /// Sets up the platform's notifications and registers its push token; nothing is registered
+    /// without a token.
     /// </summary>
     public async void UpdateNotifications()
     {
-        var token = Platform is null ? null : await Platform.GetToken();
+        if (Mvx.IoCProvider.CanResolve<IAndroidNotificationService>())
+            await Mvx.IoCProvider.Resolve<IAndroidNotificationService>().InitializeNotifications();
+
+        var token = await GetToken();
         if (string.IsNullOrEmpty(token))
             return;
 
@@ -47,6 +51,11 @@ internal class NotificationService : INotificationController
     /// <summary>
     /// A failed call is ignored, so logout goes on.
     /// </summary>
+    /// <summary>
+    /// The platform's push token, null while there is none.
+    /// </summary>
+    public Task<string> GetToken() => Platform?.GetToken() ?? Task.FromResult<string>(null);
+
     public async Task UnRegister()
     {
         if (_registeredToken is null)

@@ -209,6 +209,14 @@ namespace Microsoft.Maui.ApplicationModel
             Browser.OpenAsync(FormattableString.Invariant($"geo:{latitude},{longitude}?q={Uri.EscapeDataString(options?.Name ?? string.Empty)}&mode={options?.NavigationMode}"));
     }
 
+    /// <summary>
+    /// Opens the phone's settings of this app; shown where Browser shows opened pages.
+    /// </summary>
+    public static class AppInfo
+    {
+        public static void ShowSettingsUI() => Browser.OpenAsync("settings:app");
+    }
+
     public enum BrowserLaunchMode
     {
         SystemPreferred,

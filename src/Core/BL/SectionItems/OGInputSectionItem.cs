@@ -33,6 +33,21 @@ namespace TorbeZo.Core.BL.SectionItems
             }
         }
 
+        /// <summary>
+        /// A form field for one value of a request: edits go to onValueChanged.
+        /// </summary>
+        public static OGInputSectionItem For(ValidationType type, string placeholder, string value, System.Action<string> onValueChanged,
+            KeyboardType keyboardType = KeyboardType.Text, bool secure = false) => new()
+        {
+            ValidationType = type,
+            Placeholder = placeholder,
+            Value = value,
+            KeyboardType = keyboardType,
+            SecureInput = secure,
+            ReturnAction = KeyboardReturnAction.Next,
+            OnValueChanged = (si, v) => onValueChanged(v)
+        };
+
         public KeyboardReturnAction ReturnAction { get; set; }
 
         public ValidationType? ValidationType { get; set; }

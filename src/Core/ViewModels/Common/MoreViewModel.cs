@@ -14,18 +14,31 @@ namespace TorbeZo.Core.ViewModels.Common
     /// register when logged out.
     /// </summary>
     [MainTabViewModel(5, "MainTabGroupName", TabIconName = "IconTab5", TabSelectedIconName = "IconTab5Selected")]
-    internal class MoreViewModel(ITokenHolder tokenHolder, EnvironmentService environmentService, PointsHelper pointsHelper) : AppViewModel
+    internal class MoreViewModel(ITokenHolder tokenHolder, EnvironmentService environmentService, LoginService loginService, PointsHelper pointsHelper)
+        : AppViewModel
     {
+        private bool _isTester;
+
         /*
             Properties
         */
 
         private ITokenHolder TokenHolder { get; } = tokenHolder;
         private EnvironmentService EnvironmentService { get; } = environmentService;
+        private LoginService LoginService { get; } = loginService;
 
         public PointsHelper PointsHelper { get; } = pointsHelper;
 
         private FreedCommand C_Logout { get; set; }
+
+        public override SectionsLoadPosition SectionsLoadPosition => SectionsLoadPosition.Batch;
+
+        /// <summary>
+        /// Testers are users with the Tester role, and everyone outside production.
+        /// </summary>
+        protected override async System.Threading.Tasks.Task Load() =>
+            _isTester = EnvironmentService.Environment != TorbeZo.Core.Common.Environment.Production
+                        || (await LoginService.FetchMe(false))?.Roles?.Contains("Tester") == true;
 
         public override IEnumerable<IListItem> CreateSections()
         {
@@ -33,6 +46,8 @@ namespace TorbeZo.Core.ViewModels.Common
 
             if (TokenHolder.IsLoggedIn)
             {
+                yield return new MenuItem { Title = T_Account, Icon = Images.IconAccount, ViewModelType = typeof(DetailViewModel) };
+                yield return new MenuItem { Title = T_History, Icon = Images.IconMenuHappyPoints, ViewModelType = typeof(HistoryViewModel) };
                 yield return new MenuItem { Title = T_Statistics, Icon = Images.IconStatistics, ViewModelType = typeof(StatisticsViewModel) };
                 yield return new MenuItem { Title = T_Report, Icon = Images.IconOutage, ViewModelType = typeof(Locations.ReportViewModel) };
             }
@@ -42,6 +57,9 @@ namespace TorbeZo.Core.ViewModels.Common
                 yield return new MenuItem { Title = NotLoggedInHelper.Instance.T_Register, Icon = Images.IconAccount, Command = NotLoggedInHelper.Instance.C_Register };
             }
 
+            yield return new MenuItem { Title = T_Settings, Icon = Images.IconSettings, ViewModelType = typeof(SettingsViewModel) };
+            if (_isTester)
+                yield return new MenuItem { Title = T_Debug, Icon = Images.IconAppInfo, ViewModelType = typeof(DebugViewModel) };
             yield return new MenuItem { Title = T_AppInfo, Icon = Images.IconAppInfo, Value = OGSentryConfigurationAttribute.GetEnvironment(EnvironmentService.Environment) };
             yield return new MenuItem { Title = T_AppVersion, Icon = Images.IconAppVersion, Value = typeof(MoreViewModel).Assembly.GetName().Version?.ToString(3) };
 
@@ -72,7 +90,11 @@ namespace TorbeZo.Core.ViewModels.Common
             Public properties
         */
 
+        public string T_Account { get; private set; }
+        public string T_History { get; private set; }
         public string T_Statistics { get; private set; }
+        public string T_Settings { get; private set; }
+        public string T_Debug { get; private set; }
         public string T_Report { get; private set; }
         public string T_AppInfo { get; private set; }
         public string T_AppVersion { get; private set; }

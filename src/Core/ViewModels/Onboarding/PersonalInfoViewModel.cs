@@ -60,8 +60,8 @@ namespace TorbeZo.Core.ViewModels.Onboarding
             yield return new InfoListItem(T_Info);
             yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
             yield return new SubTitleListItem(T_PersonalDetails);
-            yield return Input(ValidationType.FirstName, T_FirstName, Request.FirstName, v => Request.FirstName = v);
-            yield return Input(ValidationType.LastName, T_LastName, Request.LastName, v => Request.LastName = v);
+            yield return OGInputSectionItem.For(ValidationType.FirstName, T_FirstName, Request.FirstName, v => Request.FirstName = v);
+            yield return OGInputSectionItem.For(ValidationType.LastName, T_LastName, Request.LastName, v => Request.LastName = v);
             yield return new OGDateTimeSectionItem
             {
                 ValidationType = ValidationType.DateOfBirth,
@@ -70,20 +70,20 @@ namespace TorbeZo.Core.ViewModels.Onboarding
                 Value = Request.DateOfBirth,
                 OnValueChanged = (si, v) => Request.DateOfBirth = v?.Date
             };
-            yield return Input(ValidationType.PhoneNumber, T_PhoneNumber, Request.PhoneNumber, v => Request.PhoneNumber = v, KeyboardType.Phone);
-            yield return Input(ValidationType.CompanyName, T_CompanyName, Request.CompanyName, v => Request.CompanyName = v);
+            yield return OGInputSectionItem.For(ValidationType.PhoneNumber, T_PhoneNumber, Request.PhoneNumber, v => Request.PhoneNumber = v, KeyboardType.Phone);
+            yield return OGInputSectionItem.For(ValidationType.CompanyName, T_CompanyName, Request.CompanyName, v => Request.CompanyName = v);
             yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
             yield return new SubTitleListItem(T_Address);
-            yield return Input(ValidationType.Street, T_Street, Request.Street, v => Request.Street = v);
+            yield return OGInputSectionItem.For(ValidationType.Street, T_Street, Request.Street, v => Request.Street = v);
             yield return new SplitInputSectionItem
             {
-                LeftSectionItem = Input(ValidationType.HouseNumber, T_HouseNumber, Request.HouseNumber, v => Request.HouseNumber = v, KeyboardType.Number),
-                RightSectionItem = Input(ValidationType.HouseNumberAddition, T_HouseNumberAddition, Request.HouseNumberAddition, v => Request.HouseNumberAddition = v)
+                LeftSectionItem = OGInputSectionItem.For(ValidationType.HouseNumber, T_HouseNumber, Request.HouseNumber, v => Request.HouseNumber = v, KeyboardType.Number),
+                RightSectionItem = OGInputSectionItem.For(ValidationType.HouseNumberAddition, T_HouseNumberAddition, Request.HouseNumberAddition, v => Request.HouseNumberAddition = v)
             };
             yield return new SplitInputSectionItem
             {
-                LeftSectionItem = Input(ValidationType.ZipCode, T_ZipCode, Request.ZipCode, v => Request.ZipCode = v),
-                RightSectionItem = Input(ValidationType.City, T_City, Request.City, v => Request.City = v)
+                LeftSectionItem = OGInputSectionItem.For(ValidationType.ZipCode, T_ZipCode, Request.ZipCode, v => Request.ZipCode = v),
+                RightSectionItem = OGInputSectionItem.For(ValidationType.City, T_City, Request.City, v => Request.City = v)
             };
             yield return new OGSelectSectionItem
             {
@@ -95,17 +95,6 @@ namespace TorbeZo.Core.ViewModels.Onboarding
             };
             yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
         }
-
-        private static OGInputSectionItem Input(ValidationType type, string placeholder, string value, Action<string> onValueChanged,
-            KeyboardType keyboardType = KeyboardType.Text) => new()
-        {
-            ValidationType = type,
-            Placeholder = placeholder,
-            Value = value,
-            KeyboardType = keyboardType,
-            ReturnAction = KeyboardReturnAction.Next,
-            OnValueChanged = (si, v) => onValueChanged(v)
-        };
 
         /*
             Methods
