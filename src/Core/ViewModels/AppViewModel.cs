@@ -233,6 +233,29 @@ namespace TorbeZo.Core.ViewModels
 		/// </summary>
 		public virtual void Prepare(IEnumerable<T> parameter) => Items = new ObservableCollection<T>(parameter);
 
+		/// <summary>
+		/// Shows the fetched items: an error with a reload button when the fetch failed (null), the
+		/// no-data notice when there are none.
+		/// </summary>
+		protected async Task LoadItems<TItems>(Func<Task<TItems>> fetch) where TItems : ObservableCollection<T>
+		{
+			try
+			{
+				IsLoading = true;
+				Items = await fetch();
+				if (Items is null)
+					ShowError(showReload: true);
+				else if (Items.Count == 0)
+					ShowNoData();
+				else
+					HideScreenNotification();
+			}
+			finally
+			{
+				IsLoading = false;
+			}
+		}
+
 
 		IEnumerable<T> IListViewModel<T>.Items => Items;
 		/// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Freed.Core.BL.Sections;
+using TorbeZo.Core.BL.Helpers;
 using TorbeZo.Core.BL.SectionItems;
 using TorbeZo.Core.Commands;
 using TorbeZo.Core.Common;
@@ -83,32 +84,8 @@ namespace TorbeZo.Core.ViewModels.Account
             yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
             yield return new SubTitleListItem(T_PersonalDetails);
             yield return OGInputSectionItem.For(ValidationType.Email, T_Email, request.Email, v => request.Email = v, KeyboardType.Email);
-            yield return OGInputSectionItem.For(ValidationType.FirstName, T_FirstName, request.FirstName, v => request.FirstName = v);
-            yield return OGInputSectionItem.For(ValidationType.LastName, T_LastName, request.LastName, v => request.LastName = v);
-            yield return new OGDateTimeSectionItem
-            {
-                ValidationType = ValidationType.DateOfBirth,
-                Title = T_DateOfBirth,
-                Placeholder = T_DateOfBirth,
-                Value = request.DateOfBirth,
-                OnValueChanged = (_, v) => request.DateOfBirth = v?.Date
-            };
-            yield return OGInputSectionItem.For(ValidationType.PhoneNumber, T_PhoneNumber, request.PhoneNumber, v => request.PhoneNumber = v, KeyboardType.Phone);
-            yield return OGInputSectionItem.For(ValidationType.CompanyName, T_CompanyName, request.CompanyName, v => request.CompanyName = v);
-            yield return new SubTitleListItem(T_Address);
-            yield return OGInputSectionItem.For(ValidationType.Street, T_Street, request.Street, v => request.Street = v);
-            yield return new SplitInputSectionItem
-            {
-                LeftSectionItem = OGInputSectionItem.For(ValidationType.HouseNumber, T_HouseNumber, request.HouseNumber, v => request.HouseNumber = v, KeyboardType.Number),
-                RightSectionItem = OGInputSectionItem.For(ValidationType.HouseNumberAddition, T_HouseNumberAddition, request.HouseNumberAddition, v => request.HouseNumberAddition = v)
-            };
-            yield return new SplitInputSectionItem
-            {
-                LeftSectionItem = OGInputSectionItem.For(ValidationType.ZipCode, T_ZipCode, request.ZipCode, v => request.ZipCode = v),
-                RightSectionItem = OGInputSectionItem.For(ValidationType.City, T_City, request.City, v => request.City = v)
-            };
-            yield return Select(T_Country, _countries, _countries.FirstOrDefault(c => c.CountryResponse.Title == request.Country),
-                v => request.Country = (v as CountryListItem)?.CountryResponse.Title ?? string.Empty);
+            foreach (var item in new AccountFieldsHelper().CreateSections(request, _countries))
+                yield return item;
             yield return new SubTitleListItem(T_Vehicle);
             yield return Select(T_VehicleType, _vehicleTypes, request.Vehicle, v => request.Vehicle = v);
             yield return Select(T_FuelType, _fuelTypes, request.Fuel, v => request.Fuel = v);
@@ -183,19 +160,6 @@ namespace TorbeZo.Core.ViewModels.Account
         public string T_PersonalDetails { get; private set; }
         [Freed.Core.Attributes.Translate("Common_Email")]
         public string T_Email { get; private set; }
-        public string T_FirstName { get; private set; }
-        public string T_LastName { get; private set; }
-        public string T_DateOfBirth { get; private set; }
-        public string T_PhoneNumber { get; private set; }
-        public string T_CompanyName { get; private set; }
-        public string T_Address { get; private set; }
-        public string T_Street { get; private set; }
-        public string T_HouseNumber { get; private set; }
-        public string T_HouseNumberAddition { get; private set; }
-        public string T_ZipCode { get; private set; }
-        public string T_City { get; private set; }
-        [Freed.Core.Attributes.Translate("Common_Country")]
-        public string T_Country { get; private set; }
         public string T_Vehicle { get; private set; }
         [Freed.Core.Attributes.Translate("Common_VehicleType")]
         public string T_VehicleType { get; private set; }

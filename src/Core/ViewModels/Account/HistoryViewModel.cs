@@ -32,24 +32,7 @@ namespace TorbeZo.Core.ViewModels.Account
 
         protected override Task Load() => DoLoadData();
 
-        protected override async Task DoLoadData()
-        {
-            try
-            {
-                IsLoading = true;
-                Items = await PointsService.FetchTransactions(1, PageSize, _sortingType, _sortingDirection);
-                if (Items is null)
-                    ShowError(showReload: true);
-                else if (Items.Count == 0)
-                    ShowNoData();
-                else
-                    HideScreenNotification();
-            }
-            finally
-            {
-                IsLoading = false;
-            }
-        }
+        protected override Task DoLoadData() => LoadItems(() => PointsService.FetchTransactions(1, PageSize, _sortingType, _sortingDirection));
 
         protected override void CreateCommands()
         {

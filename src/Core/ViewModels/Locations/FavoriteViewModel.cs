@@ -41,21 +41,7 @@ namespace TorbeZo.Core.ViewModels.Locations
                 return;
             }
 
-            try
-            {
-                IsLoading = true;
-                Items = await LocationService.FetchFavoriteLocations(1, PageSize);
-                if (Items is null)
-                    ShowError(showReload: true);
-                else if (Items.Count == 0)
-                    ShowNoData();
-                else
-                    HideScreenNotification();
-            }
-            finally
-            {
-                IsLoading = false;
-            }
+            await LoadItems(() => LocationService.FetchFavoriteLocations(1, PageSize));
         }
 
         public async void FavoriteUpdated() => await DoLoadData();

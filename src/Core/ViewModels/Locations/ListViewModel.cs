@@ -56,25 +56,11 @@ namespace TorbeZo.Core.ViewModels.Locations
                 await DoFetchLocations(filter);
         }
 
-        public async Task DoFetchLocations(FilterRequest filter)
+        public Task DoFetchLocations(FilterRequest filter)
         {
-            try
-            {
-                IsLoading = true;
-                var request = filter.Clone(1);
-                request.PageSize = PageSize;
-                Items = await LocationService.FetchLocations(request);
-                if (Items is null)
-                    ShowError(showReload: true);
-                else if (Items.Count == 0)
-                    ShowNoData();
-                else
-                    HideScreenNotification();
-            }
-            finally
-            {
-                IsLoading = false;
-            }
+            var request = filter.Clone(1);
+            request.PageSize = PageSize;
+            return LoadItems(() => LocationService.FetchLocations(request));
         }
 
         protected override Task DoLoadData() => Load();

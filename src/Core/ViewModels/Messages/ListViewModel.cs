@@ -56,20 +56,8 @@ namespace TorbeZo.Core.ViewModels.Messages
                 return;
             }
 
-            try
-            {
-                IsLoading = true;
-                Items = await MessagesService.FetchMessages(PageSize);
-                if (Items is null)
-                    ShowError(showReload: true);
-                else if (Items.Count == 0)
-                    ShowNoData();
-                await UpdateUnreadMessages();
-            }
-            finally
-            {
-                IsLoading = false;
-            }
+            await LoadItems(() => MessagesService.FetchMessages(PageSize));
+            await UpdateUnreadMessages();
         }
 
         private async Task UpdateUnreadMessages() => HasUnreadMessages = await MessagesService.HasUnreadMessages();

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Freed.Core.Attributes;
 using Freed.Core.BL.Sections;
 using MvvmCross.ViewModels;
+using TorbeZo.Core.BL.Helpers;
 using TorbeZo.Core.BL.SectionItems;
 using TorbeZo.Core.Commands;
 using TorbeZo.Core.Common;
@@ -60,39 +61,8 @@ namespace TorbeZo.Core.ViewModels.Onboarding
             yield return new InfoListItem(T_Info);
             yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
             yield return new SubTitleListItem(T_PersonalDetails);
-            yield return OGInputSectionItem.For(ValidationType.FirstName, T_FirstName, Request.FirstName, v => Request.FirstName = v);
-            yield return OGInputSectionItem.For(ValidationType.LastName, T_LastName, Request.LastName, v => Request.LastName = v);
-            yield return new OGDateTimeSectionItem
-            {
-                ValidationType = ValidationType.DateOfBirth,
-                Title = T_DateOfBirth,
-                Placeholder = T_DateOfBirth,
-                Value = Request.DateOfBirth,
-                OnValueChanged = (si, v) => Request.DateOfBirth = v?.Date
-            };
-            yield return OGInputSectionItem.For(ValidationType.PhoneNumber, T_PhoneNumber, Request.PhoneNumber, v => Request.PhoneNumber = v, KeyboardType.Phone);
-            yield return OGInputSectionItem.For(ValidationType.CompanyName, T_CompanyName, Request.CompanyName, v => Request.CompanyName = v);
-            yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
-            yield return new SubTitleListItem(T_Address);
-            yield return OGInputSectionItem.For(ValidationType.Street, T_Street, Request.Street, v => Request.Street = v);
-            yield return new SplitInputSectionItem
-            {
-                LeftSectionItem = OGInputSectionItem.For(ValidationType.HouseNumber, T_HouseNumber, Request.HouseNumber, v => Request.HouseNumber = v, KeyboardType.Number),
-                RightSectionItem = OGInputSectionItem.For(ValidationType.HouseNumberAddition, T_HouseNumberAddition, Request.HouseNumberAddition, v => Request.HouseNumberAddition = v)
-            };
-            yield return new SplitInputSectionItem
-            {
-                LeftSectionItem = OGInputSectionItem.For(ValidationType.ZipCode, T_ZipCode, Request.ZipCode, v => Request.ZipCode = v),
-                RightSectionItem = OGInputSectionItem.For(ValidationType.City, T_City, Request.City, v => Request.City = v)
-            };
-            yield return new OGSelectSectionItem
-            {
-                Title = T_Country,
-                Placeholder = T_Country,
-                ListItems = _countries,
-                Value = _countries.FirstOrDefault(i => i.CountryResponse.Title == Request.Country),
-                OnValueChanged = (si, v) => Request.Country = (v as CountryListItem)?.CountryResponse.Title ?? string.Empty
-            };
+            foreach (var item in new AccountFieldsHelper().CreateSections(Request, _countries))
+                yield return item;
             yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
         }
 
@@ -137,19 +107,6 @@ namespace TorbeZo.Core.ViewModels.Onboarding
 
         public string T_Info { get; private set; }
         public string T_PersonalDetails { get; private set; }
-        public string T_FirstName { get; private set; }
-        public string T_LastName { get; private set; }
-        public string T_DateOfBirth { get; private set; }
-        public string T_PhoneNumber { get; private set; }
-        public string T_CompanyName { get; private set; }
-        public string T_Address { get; private set; }
-        public string T_Street { get; private set; }
-        public string T_HouseNumber { get; private set; }
-        public string T_HouseNumberAddition { get; private set; }
-        public string T_ZipCode { get; private set; }
-        public string T_City { get; private set; }
-        [Translate("Common_Country")]
-        public string T_Country { get; private set; }
         [Translate("Common_Register")]
         public string T_Register { get; private set; }
     }

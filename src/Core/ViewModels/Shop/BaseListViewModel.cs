@@ -32,25 +32,7 @@ namespace TorbeZo.Core.ViewModels.Shop
 
         protected override Task Load() => DoLoadData();
 
-        protected override async Task DoLoadData()
-        {
-            try
-            {
-                IsLoading = true;
-                var products = await PointsService.FetchProducts(CategoryId, _sortKey).ContinueWith(task => task.IsFaulted ? null : task.Result);
-                Items = products?.ToObservableCollection();
-                if (Items is null)
-                    ShowError(showReload: true);
-                else if (Items.Count == 0)
-                    ShowNoData();
-                else
-                    HideScreenNotification();
-            }
-            finally
-            {
-                IsLoading = false;
-            }
-        }
+        protected override Task DoLoadData() => LoadItems(async () => (await PointsService.FetchProducts(CategoryId, _sortKey).ContinueWith(task => task.IsFaulted ? null : task.Result))?.ToObservableCollection());
 
         protected override void CreateCommands()
         {
