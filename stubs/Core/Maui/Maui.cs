@@ -46,53 +46,35 @@ namespace Microsoft.Maui.Storage
     }
 
     /// <summary>
-    /// Keeps values per shared name; with a file path they survive a restart.
+    /// Keeps values per shared name, for as long as the app is installed.
     /// </summary>
-    public class PreferencesStore(string filePath = null) : IPreferences
+    public class PreferencesStore : IPreferences
     {
-        private readonly Dictionary<string, Newtonsoft.Json.Linq.JToken> _values = Load(filePath);
-
-        private static Dictionary<string, Newtonsoft.Json.Linq.JToken> Load(string path) =>
-            path != null && File.Exists(path)
-                ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Newtonsoft.Json.Linq.JToken>>(File.ReadAllText(path))
-                : new();
+        private readonly Dictionary<string, object> _values = new();
 
         private static string Name(string key, string sharedName) => (sharedName ?? string.Empty) + "/" + key;
 
         public T Get<T>(string key, T defaultValue, string sharedName = null)
         {
             lock (_values)
-                return _values.TryGetValue(Name(key, sharedName), out var value) ? value.ToObject<T>() : defaultValue;
+                return _values.TryGetValue(Name(key, sharedName), out var value) ? (T)value : defaultValue;
         }
 
         public void Set<T>(string key, T value, string sharedName = null)
         {
-            if (value is null)
-            {
-                Remove(key, sharedName);
-                return;
-            }
-
             lock (_values)
             {
-                _values[Name(key, sharedName)] = Newtonsoft.Json.Linq.JToken.FromObject(value);
-                Save();
+                if (value is null)
+                    _values.Remove(Name(key, sharedName));
+                else
+                    _values[Name(key, sharedName)] = value;
             }
         }
 
         public void Remove(string key, string sharedName = null)
         {
             lock (_values)
-            {
                 _values.Remove(Name(key, sharedName));
-                Save();
-            }
-        }
-
-        private void Save()
-        {
-            if (filePath != null)
-                File.WriteAllText(filePath, Newtonsoft.Json.JsonConvert.SerializeObject(_values));
         }
     }
 }
