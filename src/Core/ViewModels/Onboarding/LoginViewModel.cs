@@ -64,7 +64,10 @@ namespace TorbeZo.Core.ViewModels.Onboarding
             {
                 // A refused login comes as problem details, whose title and detail are shown.
                 var unauthorized = JsonConvert.DeserializeObject<UnauthorizedResponse>(refused.Content);
-                RaiseDialog(unauthorized.Title, unauthorized.Detail, new DialogCancelCommand());
+                if (unauthorized?.Detail is null)
+                    refused.HandleException();
+                else
+                    RaiseDialog(unauthorized.Title, unauthorized.Detail, new DialogCancelCommand());
             }
             catch (AggregateException e) when (e.GetException() is RestException restException)
             {
