@@ -79,7 +79,7 @@ namespace Freed.Core
             FreedModules.SetCoreAssembly(GetCoreAssembly());
             RegisterSingletons();
             AutoRegisterServices();
-            ModulesTask = Task.Run(() => FreedModules.Load(this, GetModuleTypes().Concat(GetPlatFormModuleTypes())));
+            ModulesTask = Task.Run(() => FreedModules.Load(GetModuleTypes().Concat(GetPlatFormModuleTypes())));
         }
 
         public void Start() => StartApp();

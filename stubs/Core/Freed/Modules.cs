@@ -21,9 +21,12 @@ namespace Freed.Core.Modules
         /// </summary>
         public static IAppCenterModule AppCenter => GetModule<IAppCenterModule>();
 
-        public static Assembly CoreAssembly { get; private set; }
-
-        public static void SetCoreAssembly(Assembly assembly) => CoreAssembly = assembly;
+        /// <summary>
+        /// The platform's assembly; nothing here reads it.
+        /// </summary>
+        public static void SetCoreAssembly(Assembly assembly)
+        {
+        }
 
         public static T GetModule<T>() where T : class
         {
@@ -31,15 +34,13 @@ namespace Freed.Core.Modules
                 return Loaded.OfType<T>().FirstOrDefault();
         }
 
-        internal static void Load(object application, IEnumerable<Type> moduleTypes)
+        internal static void Load(IEnumerable<Type> moduleTypes)
         {
             lock (Loaded)
                 Loaded.Clear();
             foreach (var type in moduleTypes)
             {
-                var module = type.GetConstructor([application.GetType()]) != null
-                    ? Activator.CreateInstance(type, application)
-                    : Activator.CreateInstance(type);
+                var module = Activator.CreateInstance(type);
                 lock (Loaded)
                     Loaded.Add(module);
             }
@@ -49,17 +50,11 @@ namespace Freed.Core.Modules
 
 namespace Freed.Core.Sentry
 {
-    using global::Freed.Core.Sentry.Attributes;
-
     /// <summary>
-    /// Takes its DSN and environment from the app's [SentryConfiguration]; events go nowhere.
+    /// The Sentry module; its server cannot be reached, so events go nowhere.
     /// </summary>
-    public class FreedSentry(object application)
+    public class FreedSentry
     {
-        private readonly SentryConfigurationAttribute _configuration = application.GetType().GetCustomAttribute<SentryConfigurationAttribute>(true);
-
-        public string Dsn => _configuration?.DnsFunc?.Invoke();
-
         public void ConfigureScope(Action<global::Sentry.Scope> configure) => global::Sentry.SentrySdk.ConfigureScope(configure);
     }
 }
