@@ -96,6 +96,13 @@ public class AccountTests
         PhoneApp.TapButton("Save");
 
         PhoneApp.WaitFor("Your details have been saved.");
+        PhoneApp.TapButton("Cancel");
+        Assert.True(Device.WaitFor(() => Device.ScreenLines().Count(l => l.Text.Trim() is "[input] Current password:" or "[input] New password:") == 2, TimeSpan.FromSeconds(10)), PhoneApp.Text);
+        PhoneApp.Type("First name", "Dana");
+        PhoneApp.TapButton("Save");
+
+        PhoneApp.WaitFor("Your details have been saved.");
+        Assert.Equal("Dana", DemoUser(server).FirstName);
         var login = await new HttpClient().PostAsync(server.Url + "/oauth/token", new StringContent(
             $$"""{"username":"{{ServerTests.Email}}","password":"Changed5678!","grant_type":"password"}""", System.Text.Encoding.UTF8, "application/json"));
         Assert.True(login.IsSuccessStatusCode);
@@ -122,13 +129,14 @@ public class AccountTests
         await using var server = await StartAtMore();
         PhoneApp.Tap("Settings");
         PhoneApp.WaitForScreen("SettingsActivity", "Language", "English");
+        Assert.Equal(-1, Device.Find("TorbeZo.Core"));
 
         PhoneApp.Tap("Notifications");
         Assert.Contains(Device.Opened, o => o.Contains("APP_NOTIFICATION_SETTINGS"));
         PhoneApp.Tap("Language");
         PhoneApp.Tap("Nederlands");
 
-        PhoneApp.WaitForScreen("MainActivity", "Laatste berichten");
+        PhoneApp.WaitForScreen("MainActivity", "Laatste berichten", "Meer HVO100");
     }
 
     [Fact]

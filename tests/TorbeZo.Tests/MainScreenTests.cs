@@ -1,4 +1,5 @@
 using Freed.Core.RestApi.BL.Exceptions;
+using Freed.Core.Services;
 using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.Storage;
 using Phone;
@@ -50,6 +51,21 @@ public class MainScreenTests
         Geolocation.SetLocation(new Location(52.09, 5.12));
 
         PhoneApp.WaitForScreen("MainActivity", "Nearest station", "TorbeZo Utrecht Lage Weide");
+    }
+
+    [Fact]
+    public async Task TappingTheNearestStationOpensItOnTheStationsMapWithItsSheetOpen()
+    {
+        await using var server = await PhoneApp.StartLoggedIn(allowPermissions: true);
+        Geolocation.SetLocation(new Location(52.09, 5.12));
+
+        PhoneApp.Tap("TorbeZo Utrecht Lage Weide");
+
+        PhoneApp.WaitForScreen("MainActivity", "[tab, selected] (image icontab1selected)", "[tab, selected] Map", "TorbeZo Utrecht Lage Weide");
+        var map = PhoneApp.Resolve<IFreedNavigationService>().GetViewModel<Core.ViewModels.Locations.MapViewModel>();
+        Assert.True(Device.WaitFor(() => !map.IsLoading, TimeSpan.FromSeconds(20)));
+        Assert.Equal("TorbeZo Utrecht Lage Weide", map.ClosesLocation.LocationResponse.Title);
+        Assert.False(map.Collapsed);
     }
 
     [Fact]

@@ -67,7 +67,7 @@ public class OnboardingTests
     {
         await using var server = await PhoneApp.Start();
         PhoneApp.Tap("Register");
-        PhoneApp.Type("E-mail address", "new.driver@torbezo.test");
+        PhoneApp.Type("E-mail address", "new.driver@torbezo");
         PhoneApp.Type("Password", "Secret123!");
         Assert.False(PhoneApp.IsEnabled("Next"));
         PhoneApp.Tap("I agree");
@@ -86,6 +86,15 @@ public class OnboardingTests
         PhoneApp.Type("Phone number", "not a number");
         PhoneApp.Tap("Country");
         PhoneApp.Tap("Netherlands");
+        PhoneApp.WaitForScreen("PersonalInfoActivity", "Netherlands");
+        PhoneApp.TapButton("Register");
+
+        // An error on an earlier step brings the user back to that step.
+        PhoneApp.WaitForScreen("RegisterFlowActivity", "Enter a valid e-mail address.");
+        PhoneApp.Type("E-mail address", "new.driver@torbezo.test");
+        PhoneApp.TapButton("Next");
+        PhoneApp.WaitForScreen("VehicleInfoActivity", "Diesel");
+        PhoneApp.TapButton("Next");
         PhoneApp.WaitForScreen("PersonalInfoActivity", "Netherlands");
         PhoneApp.TapButton("Register");
 

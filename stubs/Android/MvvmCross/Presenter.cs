@@ -328,7 +328,8 @@ namespace MvvmCross.Platforms.Android.Presenters
         }
 
         /// <summary>
-        /// A page hint brings the page of that view model to the front.
+        /// A page hint makes the page of that view model the selected tab of its host and brings
+        /// it to the front.
         /// </summary>
         public Task ChangePresentation(MvxPresentationHint hint)
         {
@@ -338,7 +339,14 @@ namespace MvvmCross.Platforms.Android.Presenters
                     foreach (var pager in Device.Activities.SelectMany(a => Pagers(a.Window.DecorView)))
                         if (pager.Adapter is MvxCachingFragmentStatePagerAdapter adapter
                             && adapter.FragmentsInfo.FindIndex(f => f.Request.ViewModelType == page.ViewModel) is >= 0 and var index)
+                        {
+                            var tab = adapter.FragmentsInfo[index].ViewModel;
+                            var group = tab.GetType().GetCustomAttribute<Freed.Core.Attributes.TabViewModelAttribute>(true)?.GroupName;
+                            foreach (var host in MvvmCross.Mvx.IoCProvider.Resolve<Freed.Core.Services.IFreedNavigationService>()
+                                         .GetViewModels<Freed.Core.ViewModels.Contracts.ITabViewModel>().Where(h => h.GroupName == group))
+                                host.SelectedTab = tab;
                             pager.SetCurrentItem(index, true);
+                        }
                 });
             return Task.CompletedTask;
         }

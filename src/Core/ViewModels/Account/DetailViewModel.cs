@@ -125,6 +125,8 @@ namespace TorbeZo.Core.ViewModels.Account
                     return;
 
                 ((IValidationViewModel)this).UpdateSections([]);
+                foreach (var password in Sections.OfType<OGInputSectionItem>().Where(i => i.SecureInput))
+                    password.Value = null;
                 await LoginService.FetchMe(true);
                 RaiseDialog(T_SavedTitle, T_SavedBody, new DialogCancelCommand());
             }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Freed.Core.BL.Sections;
 using Microsoft.Maui.ApplicationModel;
 using TorbeZo.Core.Attributes;
@@ -26,7 +27,6 @@ namespace TorbeZo.Core.ViewModels.Account
 
         public override IEnumerable<IListItem> CreateSections()
         {
-            yield return new EmptySpaceListItem(EmptySpaceSize.Size16);
             yield return new MenuItem
             {
                 Title = T_Language,
@@ -60,11 +60,12 @@ namespace TorbeZo.Core.ViewModels.Account
 
         /// <summary>
         /// The app starts again in the new language, so its texts and the lists in that language
-        /// are loaded afresh.
+        /// are loaded afresh; a new token tells the server the language first.
         /// </summary>
-        private void SetLanguage(Language language)
+        private async Task SetLanguage(Language language)
         {
             CoreConfigAttribute.SetLanguageId(language);
+            await GetService<ITokenHolder>().DoRefreshToken();
             GetService<Services.Helpers.StartupHelper>().Reset();
             NavigationService.ClearStackAndContinueWith(() => NavigationService.Navigate<Common.SplashViewModel>());
         }

@@ -96,13 +96,18 @@ namespace TorbeZo.Core.ViewModels.Common
         }
 
         /// <summary>
-        /// A message opens the messages tab.
+        /// A message opens the messages tab; the nearest station opens the stations tab on it.
         /// </summary>
         protected override void DoItemTapped(object obj)
         {
             base.DoItemTapped(obj);
             if (obj is MessageResponse)
                 NavigationService.ChangePresentation(new MvxPagePresentationHint(typeof(Messages.ListViewModel)));
+            else if (obj is ClosesLocationListItem closesLocation)
+            {
+                NavigationService.GetViewModel<Locations.OverviewViewModel>()?.ClosesLocationUpdated(closesLocation);
+                NavigationService.ChangePresentation(new MvxPagePresentationHint(typeof(Locations.OverviewViewModel)));
+            }
         }
 
         /*

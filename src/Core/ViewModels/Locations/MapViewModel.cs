@@ -127,12 +127,15 @@ namespace TorbeZo.Core.ViewModels.Locations
             Items = locations?.OfType<LocationResponse>().ToObservableCollection() ?? [];
         }
 
+        /// <summary>
+        /// The nearest station of the filter; its card stays folded or open as it is.
+        /// </summary>
         public async Task LoadClosesLocation(bool allowCachedLocation)
         {
             CurrentLocation = await GeolocationService.GetLastLocation(false);
             var location = await LocationService.FetchClosesLocation(allowCachedLocation, Filter);
             if (location is not null)
-                ClosesLocationUpdated(location, true);
+                ClosesLocationUpdated(location, Collapsed);
         }
 
         public void ClosesLocationUpdated(LocationResponse locationResponse) => ClosesLocationUpdated(locationResponse, true);

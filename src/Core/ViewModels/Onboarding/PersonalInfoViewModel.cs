@@ -17,7 +17,8 @@ namespace TorbeZo.Core.ViewModels.Onboarding
 {
     /// <summary>
     /// Last registration step: the personal details. Register creates the account and logs in; a
-    /// value the server rejects shows its error under its field, on every step still open.
+    /// value the server rejects shows its error under its field, on every step still open, and the
+    /// earliest step showing one comes to the front.
     /// </summary>
     internal class PersonalInfoViewModel(CmsService cmsService, IAccountApi accountApi, ITokenHolder tokenHolder)
         : AppViewModel, IMvxViewModel<CreateAccountRequest>, IValidationViewModel
@@ -96,10 +97,20 @@ namespace TorbeZo.Core.ViewModels.Onboarding
                     return;
                 }
 
-                foreach (var viewModel in NavigationService.GetViewModels<AppViewModel>().OfType<IValidationViewModel>())
+                var steps = NavigationService.GetViewModels<AppViewModel>().OfType<IValidationViewModel>().ToArray();
+                foreach (var viewModel in steps)
                     viewModel.UpdateSections(Request.ValidationHelpers);
+
+                // The user is brought back to the earliest step whose field shows an error.
+                if (steps.FirstOrDefault(ShowsError) is { } first)
+                    foreach (var later in steps.SkipWhile(s => s != first).Skip(1).Reverse())
+                        await NavigationService.Close((AppViewModel)later);
             }
         }
+
+        private static bool ShowsError(IValidationViewModel step) => step.Sections
+            .SelectMany(i => i is SplitInputSectionItem split ? new IListItem[] { split.LeftSectionItem, split.RightSectionItem } : [i])
+            .OfType<Freed.Core.BL.Sections.Contracts.BaseSectionItem>().Any(i => !string.IsNullOrEmpty(i.ErrorText));
 
         /*
             Public properties
