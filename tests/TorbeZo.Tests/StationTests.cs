@@ -25,6 +25,11 @@ public class StationTests
 
     private static int Markers() => Device.ScreenLines().Count(l => l.Text.Contains("(marker "));
 
+    /// <summary>
+    /// The nearest station's card: its name and its heart.
+    /// </summary>
+    private static string NearestStation() => string.Join(" ", Device.ScreenLines().SkipWhile(l => !l.Text.Contains("Nearest station")).Skip(1).Take(2).Select(l => l.Text.Trim()));
+
     [Fact]
     public async Task TheMapShowsEveryStationAndTheNearestOneWithItsDetailsOnceLocated()
     {
@@ -33,7 +38,7 @@ public class StationTests
 
         Geolocation.SetLocation(new Location(52.09, 5.12));
 
-        PhoneApp.WaitForScreen("MainActivity", "Nearest station", "TorbeZo Utrecht Lage Weide", "Opening hours", "Accepted cards");
+        PhoneApp.WaitForScreen("MainActivity", "(map camera 52.09,5.12 zoom 10)", "Nearest station", "TorbeZo Utrecht Lage Weide", "Opening hours", "Accepted cards");
     }
 
     [Fact]
@@ -68,14 +73,15 @@ public class StationTests
     public async Task TheFilterNarrowsTheMapAndClearingItBringsEveryStationBack()
     {
         await using var server = await StartAtStations();
-        Assert.True(Device.WaitFor(() => Markers() == 28, TimeSpan.FromSeconds(10)), PhoneApp.Text);
+        Geolocation.SetLocation(new Location(52.09, 5.12));
+        Assert.True(Device.WaitFor(() => Markers() == 28 && NearestStation().StartsWith("TorbeZo Utrecht"), TimeSpan.FromSeconds(10)), PhoneApp.Text);
 
         PhoneApp.Tap("(image iconfilter)");
         PhoneApp.WaitForScreen("FilterActivity", "Luxembourg");
         PhoneApp.Tap("Luxembourg");
         PhoneApp.Tap("Close");
         Assert.True(Device.WaitFor(() => Markers() is > 0 and < 28, TimeSpan.FromSeconds(10)), PhoneApp.Text);
-        Assert.Contains("TorbeZo Bettembourg Eurohub", PhoneApp.Text);
+        Assert.True(Device.WaitFor(() => NearestStation().StartsWith("TorbeZo Bettembourg Eurohub"), TimeSpan.FromSeconds(10)), PhoneApp.Text);
 
         PhoneApp.Tap("(image iconfilter)");
         PhoneApp.Tap("Clear filter");
@@ -101,9 +107,13 @@ public class StationTests
     public async Task AFavouriteAddedOnACardShowsInTheFavouritesTabAndGoesWhenRemoved()
     {
         await using var server = await StartAtStations(loggedIn: true);
+        Geolocation.SetLocation(new Location(52.33, 5.26));
+        Assert.True(Device.WaitFor(() => NearestStation() == "TorbeZo Almere Stichtsekant (image iconfavorite)", TimeSpan.FromSeconds(10)), PhoneApp.Text);
         PhoneApp.Tap("[tab] List");
         PhoneApp.TapAfter("TorbeZo Almere Stichtsekant", "(image iconfavorite)");
         PhoneApp.WaitFor("(image iconfavoriteselected)");
+        PhoneApp.Tap("[tab] Map");
+        Assert.True(Device.WaitFor(() => NearestStation() == "TorbeZo Almere Stichtsekant (image iconfavoriteselected)", TimeSpan.FromSeconds(10)), PhoneApp.Text);
 
         PhoneApp.Tap("icontab2");
         PhoneApp.WaitForScreen("MainActivity", "TorbeZo Almere Stichtsekant", "[list 3 items]");
@@ -149,5 +159,7 @@ public class StationTests
         PhoneApp.TapButton("Send report");
 
         PhoneApp.WaitFor("We have received your report.");
+        PhoneApp.TapButton("Cancel");
+        PhoneApp.WaitForScreen("MainActivity");
     }
 }

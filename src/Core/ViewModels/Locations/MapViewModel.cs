@@ -128,17 +128,24 @@ namespace TorbeZo.Core.ViewModels.Locations
         }
 
         /// <summary>
-        /// The nearest station of the filter; its card stays folded or open as it is.
+        /// The nearest station of the saved filter; its card stays folded or open as it is.
         /// </summary>
         public async Task LoadClosesLocation(bool allowCachedLocation)
         {
             CurrentLocation = await GeolocationService.GetLastLocation(false);
-            var location = await LocationService.FetchClosesLocation(allowCachedLocation, Filter);
+            var location = await LocationService.FetchClosesLocation(allowCachedLocation, await FilterService.GetFilter());
             if (location is not null)
                 ClosesLocationUpdated(location, Collapsed);
         }
 
-        public void ClosesLocationUpdated(LocationResponse locationResponse) => ClosesLocationUpdated(locationResponse, true);
+        /// <summary>
+        /// A new location's nearest station; the camera follows the location.
+        /// </summary>
+        public async void ClosesLocationUpdated(LocationResponse locationResponse)
+        {
+            ClosesLocationUpdated(locationResponse, true);
+            CurrentLocation = await GeolocationService.GetLastLocation(false);
+        }
 
         public void ClosesLocationUpdated(LocationResponse locationResponse, bool collapsed)
         {
@@ -160,7 +167,7 @@ namespace TorbeZo.Core.ViewModels.Locations
 
         public void UpdateFavorite(int locationId, bool isFavorite)
         {
-            foreach (var location in Items?.Where(l => l.LocationId == locationId) ?? [])
+            foreach (var location in (Items ?? []).Append(ClosesLocation?.LocationResponse).Where(l => l?.LocationId == locationId))
                 location.IsFavorite = isFavorite;
         }
 

@@ -143,8 +143,8 @@ namespace TorbeZo.Core.ViewModels.Locations
                 return;
             }
 
-            GoBack();
-            RaiseDialog(T_SentTitle, T_SentBody, new DialogCancelCommand());
+            // The thanks show on this screen, which its button then closes.
+            RaiseDialog(T_SentTitle, T_SentBody, new Command($"{GetType().FullName}_Sent", _ => GoBack()) { Text = "Common_Cancel".Translate() });
         }
 
         /*
