@@ -135,7 +135,7 @@ namespace TorbeZo.Core.ViewModels.Locations
             CurrentLocation = await GeolocationService.GetLastLocation(false);
             var location = await LocationService.FetchClosesLocation(allowCachedLocation, await FilterService.GetFilter());
             if (location is not null)
-                ClosesLocationUpdated(location, Collapsed);
+                ClosesLocation = new ClosesLocationListItem(location);
         }
 
         /// <summary>
