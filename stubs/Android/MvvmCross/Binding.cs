@@ -15,6 +15,8 @@ namespace MvvmCross.Binding.BindingContext
     public interface IMvxBindingContext
     {
         object DataContext { get; set; }
+
+        void ClearAllBindings();
     }
 
     public interface IMvxBindingContextOwner
@@ -25,8 +27,21 @@ namespace MvvmCross.Binding.BindingContext
     public class MvxBindingContext : IMvxAndroidBindingContext
     {
         private object _dataContext;
+        private readonly List<Binding> _bindings = new();
 
         internal event Action DataContextChanged;
+
+        internal void Add(Binding binding) => _bindings.Add(binding);
+
+        /// <summary>
+        /// Stops every binding made on this context so far.
+        /// </summary>
+        public void ClearAllBindings()
+        {
+            foreach (var binding in _bindings)
+                binding.Dispose();
+            _bindings.Clear();
+        }
 
         public object DataContext
         {
@@ -42,6 +57,8 @@ namespace MvvmCross.Binding.BindingContext
     public static class MvxBindingContextOwnerExtensions
     {
         public static void CreateBindingContext(this IMvxBindingContextOwner owner) => owner.BindingContext = new MvxBindingContext();
+
+        public static void ClearAllBindings(this IMvxBindingContextOwner owner) => owner.BindingContext?.ClearAllBindings();
 
         public static MvxFluentBindingDescriptionSet<TTarget, TSource> CreateBindingSet<TTarget, TSource>(this TTarget owner)
             where TTarget : class, IMvxBindingContextOwner => new(owner);
@@ -66,7 +83,7 @@ namespace MvvmCross.Binding.BindingContext
             var context = _owner.BindingContext as MvxBindingContext ?? throw new InvalidOperationException($"{_owner.GetType().Name} has no binding context");
             foreach (var description in _descriptions)
                 if (description.Target != null && description.TargetProperty != null)
-                    _ = new Binding(context, description);
+                    context.Add(new Binding(context, description));
             _descriptions.Clear();
         }
 
@@ -180,6 +197,7 @@ namespace MvvmCross.Binding.BindingContext
         private readonly PropertyInfo _targetProperty;
         private readonly List<(INotifyPropertyChanged Source, PropertyChangedEventHandler Handler)> _listening = new();
         private bool _updatingSource;
+        private bool _disposed;
 
         public Binding(MvxBindingContext context, IBindingDescription description)
         {
@@ -209,12 +227,23 @@ namespace MvvmCross.Binding.BindingContext
 
         private void OnDataContextChanged() => OnUiThread(Refresh);
 
+        public void Dispose()
+        {
+            _disposed = true;
+            _context.DataContextChanged -= OnDataContextChanged;
+            if (_description.Target is INotifyPropertyChanged target)
+                target.PropertyChanged -= OnTargetChanged;
+            OnUiThread(Unlisten);
+        }
+
         /// <summary>
         /// Runs on the UI thread only, so the view and the listeners change on one thread.
         /// </summary>
         private void Refresh()
         {
             Unlisten();
+            if (_disposed)
+                return;
             var value = _context.DataContext;
             for (var i = 0; i < _description.SourcePath.Length && value != null; i++)
             {

@@ -365,6 +365,13 @@ namespace TorbeZo.Android.Screens.Locations
             _close.Visibility = expanded ? ViewStates.Visible : ViewStates.Gone;
             _dragHandler.Visibility = expanded ? ViewStates.Gone : ViewStates.Visible;
         }
+        public override void OnDestroyView()
+        {
+            // The listener goes with the view; CreateView adds it again to the next one.
+            _locationView?.ViewTreeObserver?.RemoveOnGlobalLayoutListener(this);
+            base.OnDestroyView();
+        }
+
         public void OnGlobalLayout()
         {
             var height = _locationView?.MeasuredHeight ?? 0;

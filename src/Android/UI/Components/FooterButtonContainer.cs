@@ -34,6 +34,8 @@ public class FooterButtonContainer : LinearLayout
         set
         {
             Visibility = value != null && !value.All(i => i == null) ? ViewStates.Visible : ViewStates.Gone;
+            // A new set of commands replaces the buttons of the previous one.
+            RemoveAllViews();
             if (value == null) return;
             var count = 1;
             var commands = value.Where(i => i != null).ToArray();

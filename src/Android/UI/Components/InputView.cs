@@ -209,7 +209,7 @@ internal class InputView : LinearLayout, INotifyPropertyChanged, ITextWatcher
                     _input.InputType = InputTypes.ClassPhone;
                     break;
                 case KeyboardType.Email:
-                    _input.InputType = InputTypes.TextVariationEmailAddress;
+                    _input.InputType = InputTypes.TextVariationEmailAddress | InputTypes.ClassText;
                     break;
                 case KeyboardType.Password:
                     _input.InputType = InputTypes.TextFlagNoSuggestions | InputTypes.TextVariationPassword | InputTypes.ClassText;

@@ -131,7 +131,7 @@ internal class LocationMapView : MapView, IOnMapReadyCallback, GoogleMap.IOnMark
             foreach (var marker in _markers)
             {
                 if (marker.MarkerUrl == null) continue;
-                if (!MarkerLoader.MarkerBitMaps.TryGetValue(marker.MarkerUrl, out var image)) return;
+                if (!MarkerLoader.MarkerBitMaps.TryGetValue(marker.MarkerUrl, out var image)) continue;
             
                 var m = new MarkerOptions()
                     .SetPosition(new LatLng(marker.Latitude, marker.Longitude))
@@ -169,7 +169,11 @@ internal class LocationMapView : MapView, IOnMapReadyCallback, GoogleMap.IOnMark
 
     protected override void Dispose(bool disposing)
     {
-        if (disposing) OnPause();
+        if (disposing)
+        {
+            OnPause();
+            OnDestroy();
+        }
 
         base.Dispose(disposing);
     }

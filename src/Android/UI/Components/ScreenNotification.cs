@@ -84,8 +84,8 @@ namespace TorbeZo.Android.UI.Components
             {
                 if (BindingContext is not null)
                     BindingContext.DataContext = value;
-                // Bindings are rebuilt on every assignment. CreateBindings disposes the previous
-                // set first so old bindings stop updating.
+                // Bindings are rebuilt on every assignment. CreateBindings clears the previous
+                // bindings first so they stop updating.
                 CreateBindings();
             }
         }
@@ -105,6 +105,7 @@ namespace TorbeZo.Android.UI.Components
 
         public void CreateBindings()
         {
+            this.ClearAllBindings();
             _bindingSet?.Dispose();
             _bindingSet = this.CreateBindingSet<ScreenNotification, Core.BL.Helpers.ScreenNotification>();
             

@@ -31,6 +31,7 @@ internal class FuelTypeIcon : RelativeLayout
         
         _indicator = ViewBuilder.CreateView<View>(context, 8.DpToPx());
         _indicator.Background = g;
+        _indicator.Visibility = ViewStates.Gone;
         AddView(_indicator);
         _indicator.AlignToParent(XAlign.Right, YAlign.Top);
     }

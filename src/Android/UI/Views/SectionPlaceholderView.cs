@@ -147,9 +147,8 @@ internal class SectionPlaceholderView : LinearLayout
         set
         {
             _clear.DataContext = value;
-            // Visibility here depends only on the selected item; UpdateText later also counts the
-            // display value.
-            _clear.Visibility = _value == null ? ViewStates.Gone : ViewStates.Visible;
+            // UpdateText shows the clear button by the same rule whatever the binding order.
+            UpdateText();
         }
     }
 
@@ -159,8 +158,8 @@ internal class SectionPlaceholderView : LinearLayout
     }
 
     /// <summary>
-    /// Rerun after any of placeholder, display value or item changes so the three stay consistent
-    /// whatever the binding order.
+    /// Rerun after any of placeholder, display value, item or clear command changes so they stay
+    /// consistent whatever the binding order.
     /// </summary>
     private void UpdateText()
     {

@@ -52,7 +52,8 @@ namespace TorbeZo.Android.UI.Components.Buttons
                     BindingContext.DataContext = value;
                 }
 
-                // Runs on every assignment, including null.
+                // Runs on every assignment, including null, in place of the previous bindings.
+                this.ClearAllBindings();
                 CreateBindings();
             }
         }

@@ -121,9 +121,9 @@ internal class ButtonView : BaseButton
 		{
 			_loader.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
 			_loader.Indeterminate = value;
-			// The loading and disabled states use the same 0.4 alpha, and whichever setter runs
-			// last decides the final value.
-			Alpha = value ? 0.4f : 1.0f;
+			// The loading and disabled states use the same 0.4 alpha; a disabled button stays
+			// dimmed when loading ends.
+			Alpha = value || !Enabled ? 0.4f : 1.0f;
 		}
 	}
 	
@@ -169,10 +169,8 @@ internal class ButtonView : BaseButton
 				return;
 
 			_icon.Image = value;
-			// The icon is only realigned once it has been placed; before that, setting the
-			// alignment adds it.
-			if (_icon.Parent != null)
-				CheckAlignment();
+			// Places the icon, or realigns it, once the alignment is known.
+			CheckAlignment();
 		} 
 	}
 

@@ -119,7 +119,8 @@ class NavigationBarButton : LinearLayout, IFreedMvxBindable
                 this.BindingContext.DataContext = value;
             }
             
-            // Builds a fresh binding set on every non-null assignment.
+            // Builds a fresh binding set on every non-null assignment, in place of the previous one.
+            this.ClearAllBindings();
             CreatePointsBinding();
         }
     }

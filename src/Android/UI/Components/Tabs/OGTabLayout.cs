@@ -38,14 +38,14 @@ namespace TorbeZo.Android.UI.Components.Tabs
 
         public override void SetupWithViewPager(ViewPager viewPager)
         {
-            // The base call adds tabs through AddTab, which runs before _adapter is assigned
-            // below, so on first setup no tabs pass the viewModelType check.
-            base.SetupWithViewPager(viewPager);
-
+            // The base call adds tabs through AddTab, which needs _adapter, so it is assigned
+            // first.
             if (viewPager?.Adapter is MvxCachingFragmentStatePagerAdapter adapter)
             {
                 _adapter = adapter;
             }
+
+            base.SetupWithViewPager(viewPager);
         }
 
         public static TabViewModelAttribute? GetTabAttribute(Type type)

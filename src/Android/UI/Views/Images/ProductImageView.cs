@@ -45,7 +45,8 @@ internal class ProductImageView : GlideRoundedCornersImageView, IFreedMvxBindabl
                 BindingContext.DataContext = value;
             }
 
-            // Bindings are rebuilt on every DataContext set.
+            // Bindings are rebuilt on every DataContext set, in place of the previous ones.
+            this.ClearAllBindings();
             CreateBindings();
         }
     }
