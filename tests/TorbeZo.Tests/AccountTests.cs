@@ -82,6 +82,12 @@ public class AccountTests
 
         PhoneApp.WaitFor("Your details have been saved.");
         Assert.Equal(("Dana", "+31687654321"), (DemoUser(server).FirstName, DemoUser(server).PhoneNumber));
+
+        // A save that cannot reach the server can be tried again.
+        PhoneApp.TapButton("Cancel");
+        await server.DisposeAsync();
+        PhoneApp.TapButton("Save");
+        Assert.True(Device.WaitFor(() => PhoneApp.IsEnabled("Save"), TimeSpan.FromSeconds(10)), PhoneApp.Text);
     }
 
     [Fact]

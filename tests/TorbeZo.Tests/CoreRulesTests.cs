@@ -72,6 +72,11 @@ public class CoreRulesTests
             CoreConfigAttribute.SetLanguageId(new Language { Code = "nl-NL" });
             Assert.Equal("nl-NL", CoreConfigAttribute.GetLanguageId());
 
+            // A stored language the server no longer offers falls back to English.
+            CoreConfigAttribute.SetLanguageId(new Language { Code = "fr-FR" });
+            CoreConfigAttribute.GetLanguageId();
+            Assert.Equal("en-GB", Mvx.IoCProvider.Resolve<CultureInfo>().Name);
+
             CoreConfigAttribute.SetLanguageId(new Language());
             CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
             Assert.Equal("en-GB", CoreConfigAttribute.GetLanguageId());

@@ -84,6 +84,9 @@ public class StationTests
         Assert.True(Device.WaitFor(() => NearestStation().StartsWith("TorbeZo Bettembourg Eurohub"), TimeSpan.FromSeconds(10)), PhoneApp.Text);
 
         PhoneApp.Tap("(image iconfilter)");
+        PhoneApp.Tap("Fuel type");
+        PhoneApp.Tap("LNG");
+        PhoneApp.WaitForScreen("FilterActivity", "LNG");
         PhoneApp.Tap("Clear filter");
         PhoneApp.Tap("Close");
         Assert.True(Device.WaitFor(() => Markers() == 28, TimeSpan.FromSeconds(10)), PhoneApp.Text);

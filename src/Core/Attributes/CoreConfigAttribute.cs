@@ -73,9 +73,9 @@ namespace TorbeZo.Core.Attributes
 
                 if (LanguageCode is not null)
                 {
-                    // First throws when the stored code is not cached. The match ignores case, and
-                    // the cached code's casing is used.
-                    var languageId = languages.First(i => string.Equals(i.Code, LanguageCode, StringComparison.InvariantCultureIgnoreCase)).Code;
+                    // A stored code that is not cached gives null, and en-GB below. The match ignores
+                    // case, and the cached code's casing is used.
+                    var languageId = languages.FirstOrDefault(i => string.Equals(i.Code, LanguageCode, StringComparison.InvariantCultureIgnoreCase))?.Code;
 
                     if (languageId is null)
                         Mvx.IoCProvider.RegisterSingleton(new CultureInfo("en-GB"));

@@ -59,10 +59,16 @@ namespace TorbeZo.Core.Commands
                 // Logged before the action runs, so a run that later throws is still logged.
                 FirebaseService.LogCommand(title, ExtraLoggingItem);
 
-                await execute(o);
-
-                IsLoading = false;
-                CanExecute(o);
+                try
+                {
+                    await execute(o);
+                }
+                finally
+                {
+                    // Also after a failed run, so the command can run again.
+                    IsLoading = false;
+                    CanExecute(o);
+                }
             };
         }
         

@@ -39,18 +39,18 @@ internal class CmsService
 
     public async Task<CountryListItem[]> FetchCountriesListItems()
     {
-        // A faulted fetch yields an empty list, so this never throws and returns an empty array
+        // A failed fetch yields an empty list, so this never throws and returns an empty array
         // instead.
-        var fetchcountries = await FetchCountries().ContinueWith(task => task.IsFaulted ? new() : task.Result);
+        var fetchcountries = await FetchCountries().ContinueWith(task => !task.IsCompletedSuccessfully ? new() : task.Result);
         return fetchcountries.Select(i => new CountryListItem(i)).ToArray();
     }
 
     /// <summary>
     /// A failed call is cached as an empty list too, so it is not retried until logout clears it.
     /// </summary>
-    async Task<ListResponse<CountryResponse>> FetchCountries() => CountryResponses ??= await CmsApi.FetchCountries().ContinueWith(task => task.IsFaulted ? new() : task.Result);
+    async Task<ListResponse<CountryResponse>> FetchCountries() => CountryResponses ??= await CmsApi.FetchCountries().ContinueWith(task => !task.IsCompletedSuccessfully ? new() : task.Result);
     
-    public async Task<ListResponse<FuelTypeResponse>> FetchFuelTypes() => FuelTypes ??= await CmsApi.FetchFuelTypes().ContinueWith(task => task.IsFaulted ? new() : task.Result);
+    public async Task<ListResponse<FuelTypeResponse>> FetchFuelTypes() => FuelTypes ??= await CmsApi.FetchFuelTypes().ContinueWith(task => !task.IsCompletedSuccessfully ? new() : task.Result);
     /// <summary>
     /// Reads only what is already cached and never fetches; before FetchFuelTypes has completed, or
     /// for a null id list, this returns an empty array.
@@ -61,7 +61,7 @@ internal class CmsService
     /// methods have been fetched.
     /// </summary>
     public FilterDataResponse[] FetchPaymentMethodes(List<int> paymentMethodes) => paymentMethodes is null ? [] : PaymentMethodResponses?.Where(i => paymentMethodes.Contains(Convert.ToInt32(i.Type))).ToArray() ?? [];
-    public async Task<ListResponse<OutageTypeResponse>> FetchOutageTypes() => OutageTypeResponses ??= await CmsApi.FetchOutageTypes().ContinueWith(task => task.IsFaulted ? new() : task.Result);
-    public async Task<ListResponse<VehicleTypeResponse>> FetchVehicleTypes() => VehicleTypeResponses ??= await CmsApi.FetchVehicleTypes().ContinueWith(task => task.IsFaulted ? new() : task.Result);
-    public async Task<ListResponse<FilterDataResponse>> FetchPaymentMethodes() => PaymentMethodResponses ??= await CmsApi.FetchPaymentMethodes().ContinueWith(task => task.IsFaulted ? new() : task.Result);
+    public async Task<ListResponse<OutageTypeResponse>> FetchOutageTypes() => OutageTypeResponses ??= await CmsApi.FetchOutageTypes().ContinueWith(task => !task.IsCompletedSuccessfully ? new() : task.Result);
+    public async Task<ListResponse<VehicleTypeResponse>> FetchVehicleTypes() => VehicleTypeResponses ??= await CmsApi.FetchVehicleTypes().ContinueWith(task => !task.IsCompletedSuccessfully ? new() : task.Result);
+    public async Task<ListResponse<FilterDataResponse>> FetchPaymentMethodes() => PaymentMethodResponses ??= await CmsApi.FetchPaymentMethodes().ContinueWith(task => !task.IsCompletedSuccessfully ? new() : task.Result);
 }

@@ -71,9 +71,9 @@ internal class FuelingLocationService
         return await apiFunc(filterRequest)
             .ContinueWith((task =>
             {
-                // A fault or a null segment becomes null, and the public fetch methods then return
+                // A failure or a null segment becomes null, and the public fetch methods then return
                 // null instead of an empty collection.
-                if (task.IsFaulted || task.Result == null)
+                if (!task.IsCompletedSuccessfully || task.Result == null)
                 {
                     return null;
                 }
@@ -114,7 +114,7 @@ internal class FuelingLocationService
         return await apiFunc(pageNumber, pageSize)
             .ContinueWith((task =>
             {
-                if (task.IsFaulted || task.Result == null)
+                if (!task.IsCompletedSuccessfully || task.Result == null)
                 {
                     return null;
                 }
@@ -211,10 +211,10 @@ internal class FuelingLocationService
             filter.Longitude = geoLocation.Lon;
 
             // Page size and number are forced to 1, so the first item is taken to be the nearest
-            // station; the filter is assumed to sort by the coordinates set above. A faulted call,
+            // station; the filter is assumed to sort by the coordinates set above. A failed call,
             // a null segment or an empty page gives null and leaves the cached station unchanged.
             LocationResponse result = await DoFetchLocations(LocationApi.FetchLocations, filter)
-                .ContinueWith(task => task.IsFaulted ? null : (task.Result?.Items.Cast<LocationResponse>().FirstOrDefault()));
+                .ContinueWith(task => !task.IsCompletedSuccessfully ? null : (task.Result?.Items.Cast<LocationResponse>().FirstOrDefault()));
 
             if (result != null)
             {

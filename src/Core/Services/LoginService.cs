@@ -34,6 +34,6 @@ internal class LoginService
         if (!force && _account is not null)
             return _account;
 
-        return _account = await AccountApi.FetchAccount().ContinueWith(task => task.IsFaulted ? null : task.Result);
+        return _account = await AccountApi.FetchAccount().ContinueWith(task => !task.IsCompletedSuccessfully ? null : task.Result);
     }
 }

@@ -33,7 +33,7 @@ internal class MessagesService
     }
 
     private Task<IPaginationResponse> FetchPage(int pageNumber, int pageSize) =>
-        MessageApi.FetchMessages(pageNumber, pageSize).ContinueWith(task => task.IsFaulted || task.Result is null
+        MessageApi.FetchMessages(pageNumber, pageSize).ContinueWith(task => !task.IsCompletedSuccessfully || task.Result is null
             ? null
             : (IPaginationResponse)new PaginationResponse
             {

@@ -70,9 +70,9 @@ class PointsService
         await apiFunc.Invoke(pageNumber, pageSize, sortingType, sortingDirection)
             .ContinueWith(task =>
             {
-                // Faults are caught here so Result is never read on a faulted task. A cancelled
-                // task still throws when Result is read.
-                if (task.IsFaulted || task.Result == null)
+                // Faults and cancellations are caught here, so Result is read only on a completed
+                // task.
+                if (!task.IsCompletedSuccessfully || task.Result == null)
                 {
                     return (PaginationResponse?)null;
                 }
@@ -90,7 +90,7 @@ class PointsService
     public async Task<bool> PlaceOrder(int productId, int? amountOfPoints)
     {
         // A failed API call counts as false instead of throwing.
-        bool response = await PointsApi.PlaceOrder(productId, amountOfPoints).ContinueWith(task => !task.IsFaulted && task.Result);
+        bool response = await PointsApi.PlaceOrder(productId, amountOfPoints).ContinueWith(task => task.IsCompletedSuccessfully && task.Result);
 
         if (response)
         {

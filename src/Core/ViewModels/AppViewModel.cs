@@ -206,6 +206,7 @@ namespace TorbeZo.Core.ViewModels
 			{
 				_currentItem = value;
 				RaisePropertyChanged("CurrentItem");
+				RaisePropertyChanged(nameof(HasCurrentItem));
 			}
 		}
 		public bool HasCurrentItem => CurrentItem != null;

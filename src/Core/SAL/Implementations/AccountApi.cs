@@ -54,5 +54,5 @@ internal class AccountApi(ITokenHolder tokenHolder, EnvironmentService environme
     /// </summary>
     public Task<string> ForgotPasswordUrl()
         => Get<SimpleResponse<string>>($"account/forgot-password?language={CoreConfigAttribute.GetLanguageId()}")
-            .ContinueWith(task => task.IsFaulted ? string.Empty : task.Result!.Data);
+            .ContinueWith(task => !task.IsCompletedSuccessfully ? string.Empty : task.Result!.Data);
 }

@@ -27,7 +27,7 @@ class LocationsApi : BaseApi, ILocationsApi
     /// Yields false when the request faults or the body reports Success false; a null response or
     /// null Success counts as success.
     /// </summary>
-    public async Task<bool> AddFavoriteLocation(int id) => await AuthPost<BaseResponse>($"refuelinglocations/favorites/{id}").ContinueWith(task => !task.IsFaulted && task.Result?.Success is not false);
+    public async Task<bool> AddFavoriteLocation(int id) => await AuthPost<BaseResponse>($"refuelinglocations/favorites/{id}").ContinueWith(task => task.IsCompletedSuccessfully && task.Result?.Success is not false);
 
     /// <summary>
     /// Unlike AddFavoriteLocation, a failure here is rethrown, preferring the exception mapped by
@@ -85,7 +85,8 @@ class LocationsApi : BaseApi, ILocationsApi
             Request = request
         };
         
-        // Only a faulted request counts as failure; the Success flag in the body is not checked.
-        return await AuthPost<BaseResponse>("refuelinglocations/outage/report", apiRequest).ContinueWith(task => !task.IsFaulted);
+        // Only a faulted or cancelled request counts as failure; the Success flag in the body is
+        // not checked.
+        return await AuthPost<BaseResponse>("refuelinglocations/outage/report", apiRequest).ContinueWith(task => task.IsCompletedSuccessfully);
     }
 }

@@ -40,10 +40,10 @@ class MessageApi : BaseApi, IMessageApi
     /// <summary>
     /// Any fault yields false rather than throwing; true only when the unread count is above zero.
     /// </summary>
-    public async Task<bool> HasUnreadMessages() => await AuthGet<SimpleResponse<int>>($"messagebox/amountunread").ContinueWith(task => !task.IsFaulted && task.Result.Data > 0);
+    public async Task<bool> HasUnreadMessages() => await AuthGet<SimpleResponse<int>>($"messagebox/amountunread").ContinueWith(task => task.IsCompletedSuccessfully && task.Result.Data > 0);
 
     /// <summary>
-    /// Only a faulted request counts as failure; the response body is ignored.
+    /// Only a faulted or cancelled request counts as failure; the response body is ignored.
     /// </summary>
-    public async Task<bool> MarkAsRead(int id) => await AuthPost<BaseResponse>($"messagebox/messages/read/{id}").ContinueWith(task => !task.IsFaulted);    
+    public async Task<bool> MarkAsRead(int id) => await AuthPost<BaseResponse>($"messagebox/messages/read/{id}").ContinueWith(task => task.IsCompletedSuccessfully);    
 }

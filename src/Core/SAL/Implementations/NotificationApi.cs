@@ -28,8 +28,8 @@ class NotificationApi : BaseApi, INotificationApi
     [DebuggerStepThrough]
     public Task SendTestPush(string deviceToken, string title, string body)
     {
-        // The title and body are inserted into the query string without encoding.
-        string query = $"?deviceToken={deviceToken}&title={title}&body={body}";
+        // The title and body are escaped, so any text arrives whole.
+        string query = $"?deviceToken={deviceToken}&title={Uri.EscapeDataString(title)}&body={Uri.EscapeDataString(body)}";
 
         return AuthPost<BaseResponse>("messagebox/notifications/SendTestNotification" + query);
     }

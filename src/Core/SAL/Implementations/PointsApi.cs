@@ -74,7 +74,8 @@ class PointsApi : BaseApi, IPointsApi
     }
 
     /// <summary>
-    /// The amount parameter is appended only when given; only a faulted request counts as failure.
+    /// The amount parameter is appended only when given; only a faulted or cancelled request
+    /// counts as failure.
     /// </summary>
-    public async Task<bool> PlaceOrder(int id, int? amountOfPoints) => await AuthPost<BaseResponse>($"points/products/order/{id}" + (amountOfPoints is null ? null : $"?amountOfPoints={amountOfPoints}")).ContinueWith(task => !task.IsFaulted);
+    public async Task<bool> PlaceOrder(int id, int? amountOfPoints) => await AuthPost<BaseResponse>($"points/products/order/{id}" + (amountOfPoints is null ? null : $"?amountOfPoints={amountOfPoints}")).ContinueWith(task => task.IsCompletedSuccessfully);
 }

@@ -169,7 +169,7 @@ internal class TokenHolder : Contracts.ITokenHolder
 
 		var revokeTask = AuthApi.RevokeToken(new() { Device = DeviceId, RefreshToken = RefreshToken });
 		// A failed revoke is ignored, so local logout always continues.
-		await revokeTask.ContinueWith(task => !task.IsFaulted && task.Result);
+		await revokeTask.ContinueWith(task => task.IsCompletedSuccessfully && task.Result);
 
 		// Listeners run before the tokens are cleared, so IsLoggedIn is still true while they
 		// handle the event.

@@ -61,7 +61,7 @@ internal class CmsHelper
 		var languages = (await CmsApi.FetchLanguages().ContinueWith(task =>
 			{
 				return
-					task.IsFaulted
+					!task.IsCompletedSuccessfully
 						? new SAL.Responses.ListResponse<SAL.Responses.CMS.LanguageResponse>()
 						: task.Result;
 			}))
@@ -75,10 +75,10 @@ internal class CmsHelper
 	{
 		// If no translation type matches the title, or the call fails, id 1187 is used.
 		var translationTypeId = (await CmsApi.FetchTranslationTypes()
-			.ContinueWith(task => task.IsFaulted ? [] : task.Result)).FirstOrDefault(i => string.Equals(i.Title, APP_TRANSLATION_KEY, StringComparison.InvariantCultureIgnoreCase))?.Id ?? 1187;
+			.ContinueWith(task => !task.IsCompletedSuccessfully ? [] : task.Result)).FirstOrDefault(i => string.Equals(i.Title, APP_TRANSLATION_KEY, StringComparison.InvariantCultureIgnoreCase))?.Id ?? 1187;
 
 		var data = TranslationResponseToTranslation((await CmsApi.FetchTranslationTypes(translationTypeId)
-			.ContinueWith(task => task.IsFaulted ? [] : task.Result)).ToArray());
+			.ContinueWith(task => !task.IsCompletedSuccessfully ? [] : task.Result)).ToArray());
 
 		if (data.Length > 0) Database.SaveItems(data);
 

@@ -79,7 +79,7 @@ internal class StartupHelper
 
 			if (!TokenHolder.IsLoggedIn)
 			{
-				return typeof(MainViewModel);
+				return viewmodel = typeof(MainViewModel);
 			}
 
 			var tokenTask = TokenHolder.GetToken();
@@ -100,7 +100,8 @@ internal class StartupHelper
 				// Analytics consent is set only when the main screen will be shown.
 				FirebaseService.SetConsent();
 			}
-			await cmsSyncTask.ConfigureAwait(false);
+			// Waits for the sync without rethrowing its failure, so a failed sync still starts the app.
+			await Task.WhenAny(cmsSyncTask).ConfigureAwait(false);
 		}
 
 		return viewmodel;

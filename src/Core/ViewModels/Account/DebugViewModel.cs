@@ -55,7 +55,7 @@ namespace TorbeZo.Core.ViewModels.Account
 
         private async Task DoSendTestPush(object obj)
         {
-            var sent = await NotificationApi.SendTestPush(_pushToken, T_TestPushTitle, T_TestPushBody).ContinueWith(task => !task.IsFaulted);
+            var sent = await NotificationApi.SendTestPush(_pushToken, T_TestPushTitle, T_TestPushBody).ContinueWith(task => task.IsCompletedSuccessfully);
             RaiseDialog(sent ? T_TestPushSentTitle : "Common_UnknownError_Title".Translate(), sent ? T_TestPushSentBody : "Common_UnkownError_Body".Translate(),
                 new DialogCancelCommand());
         }

@@ -54,9 +54,8 @@ namespace TorbeZo.Core.ViewModels.Common
                 {
                     C_Next.Text = T_Skip;
                 }
-                // On the last page the next button reads close instead of skip; for a single page
-                // this never runs, since the index starts at zero and setting the same value
-                // returns early.
+                // On the last page the next button reads close instead of skip; a single page gets
+                // that label in the constructor.
                 if(Index == Items?.Count - 1 && C_Next is not null)
                 {
                     C_Next.Text = T_Close;
@@ -84,6 +83,11 @@ namespace TorbeZo.Core.ViewModels.Common
             if(C_PermissionCommand is not null)
             {
                 C_PermissionCommand.Text = FooterActions[Index].ButtonText;
+            }
+            // A single page starts on the last page, so its next button reads close.
+            if(Index == Items?.Count - 1 && C_Next is not null)
+            {
+                C_Next.Text = T_Close;
             }
             // The footer shows the action button first, then next.
             Commands = new[] { C_PermissionCommand, C_Next };

@@ -93,7 +93,7 @@ namespace TorbeZo.Core.ViewModels.Common
                 {
                     // A failed, null or empty search result clears the list and shows a no-data
                     // notice instead of throwing.
-                    if(task.IsFaulted || task.Result == null || task.Result.Count == 0)
+                    if(!task.IsCompletedSuccessfully || task.Result == null || task.Result.Count == 0)
                     {
                         // Items are replaced on the main thread because this continuation may run
                         // on a background thread.

@@ -76,12 +76,12 @@ internal class FilterViewModel : AppViewModel, IMvxViewModel<FilterRequest>
             .FetchFuelTypes()
             .ContinueWith(task =>
             {
-                if (task.IsFaulted)
+                if (!task.IsCompletedSuccessfully)
                 {
                     return;
                 }
 
-                // A faulted fetch returns early and leaves FuelTypes as it was, so the fuel picker
+                // A failed fetch returns early and leaves FuelTypes as it was, so the fuel picker
                 // just shows an empty or older list.
                 FuelTypes = task.Result?.ToArray() ?? Array.Empty<FuelTypeResponse>();
             });
@@ -104,8 +104,12 @@ internal class FilterViewModel : AppViewModel, IMvxViewModel<FilterRequest>
                 if (v is not FilterRequest req)
                     return;
 
+                // A picker reset to no value clears the fuel.
                 if (si.GetValue<IListItem>() is not FuelTypeResponse type)
+                {
+                    req.Fuel = null;
                     return;
+                }
 
                 req.Fuel = type;
             },

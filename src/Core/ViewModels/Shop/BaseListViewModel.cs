@@ -32,7 +32,7 @@ namespace TorbeZo.Core.ViewModels.Shop
 
         protected override Task Load() => DoLoadData();
 
-        protected override Task DoLoadData() => LoadItems(async () => (await PointsService.FetchProducts(CategoryId, _sortKey).ContinueWith(task => task.IsFaulted ? null : task.Result))?.ToObservableCollection());
+        protected override Task DoLoadData() => LoadItems(async () => (await PointsService.FetchProducts(CategoryId, _sortKey).ContinueWith(task => !task.IsCompletedSuccessfully ? null : task.Result))?.ToObservableCollection());
 
         protected override void CreateCommands()
         {
@@ -45,7 +45,7 @@ namespace TorbeZo.Core.ViewModels.Shop
         /// </summary>
         private async Task DoSort(object obj)
         {
-            var options = await PointsService.FetchSortOptions().ContinueWith(task => task.IsFaulted ? null : task.Result);
+            var options = await PointsService.FetchSortOptions().ContinueWith(task => !task.IsCompletedSuccessfully ? null : task.Result);
             if (options is null)
                 return;
 

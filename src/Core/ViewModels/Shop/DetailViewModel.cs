@@ -43,7 +43,7 @@ namespace TorbeZo.Core.ViewModels.Shop
             try
             {
                 IsLoading = true;
-                CurrentItem = await PointsApi.FetchProduct(CurrentItem.ProductId).ContinueWith(task => task.IsFaulted ? CurrentItem : task.Result);
+                CurrentItem = await PointsApi.FetchProduct(CurrentItem.ProductId).ContinueWith(task => !task.IsCompletedSuccessfully ? CurrentItem : task.Result);
                 Title = CurrentItem.Title;
             }
             finally

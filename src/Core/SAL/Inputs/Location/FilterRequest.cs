@@ -60,7 +60,7 @@ internal class FilterRequest : IEntity
 
         if (!string.IsNullOrEmpty(SearchQuery))
         {
-            query += $"&searchQuery={SearchQuery}";
+            query += $"&searchQuery={Uri.EscapeDataString(SearchQuery)}";
         }
 
         // A bool formats as "True" or "False". A null value leaves the parameter out.
