@@ -100,7 +100,7 @@ internal class StartupHelper
 				// Analytics consent is set only when the main screen will be shown.
 				FirebaseService.SetConsent();
 			}
-			// Waits for the sync without rethrowing its failure, so a failed sync still starts the app.
+			// Waits for the sync without rethrowing its failure, so startup still picks a screen.
 			await Task.WhenAny(cmsSyncTask).ConfigureAwait(false);
 		}
 
