@@ -47,13 +47,14 @@ namespace TorbeZo.Android.UI.Components.Buttons
             {
                 // A null data context hides the button; any other value shows it.
                 this.Visibility = value == null ? ViewStates.Gone : ViewStates.Visible;
+                // The previous bindings stop before the new context reaches them.
+                this.ClearAllBindings();
                 if (BindingContext != null)
                 {
                     BindingContext.DataContext = value;
                 }
 
-                // Runs on every assignment, including null, in place of the previous bindings.
-                this.ClearAllBindings();
+                // Runs on every assignment, including null.
                 CreateBindings();
             }
         }

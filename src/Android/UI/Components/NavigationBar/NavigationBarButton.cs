@@ -114,13 +114,14 @@ class NavigationBarButton : LinearLayout, IFreedMvxBindable
                 return;
             }
             
+            // The previous bindings stop before the new context reaches them.
+            this.ClearAllBindings();
             if (this.BindingContext != null)
             {
                 this.BindingContext.DataContext = value;
             }
             
-            // Builds a fresh binding set on every non-null assignment, in place of the previous one.
-            this.ClearAllBindings();
+            // Builds a fresh binding set on every non-null assignment.
             CreatePointsBinding();
         }
     }

@@ -40,13 +40,14 @@ internal class ProductImageView : GlideRoundedCornersImageView, IFreedMvxBindabl
             // A null data context hides the view.
             Visibility = (value == null) ? ViewStates.Gone : ViewStates.Visible;
 
+            // The previous bindings stop before the new context reaches them.
+            this.ClearAllBindings();
             if (BindingContext != null)
             {
                 BindingContext.DataContext = value;
             }
 
-            // Bindings are rebuilt on every DataContext set, in place of the previous ones.
-            this.ClearAllBindings();
+            // Bindings are rebuilt on every DataContext set.
             CreateBindings();
         }
     }
