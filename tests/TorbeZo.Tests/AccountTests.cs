@@ -40,15 +40,16 @@ public class AccountTests
         PhoneApp.Tap("Points history");
         PhoneApp.WaitForScreen("HistoryActivity", "+");
 
+        var points = () => Device.ScreenLines().Where(l => l.Text.Trim().StartsWith('+') || l.Text.Trim().StartsWith('-')).Select(l => int.Parse(l.Text.Trim())).ToArray();
         PhoneApp.TapButton("Points");
         PhoneApp.WaitFor("(image iconsortdesc)");
-        var descending = Device.ScreenLines().Where(l => l.Text.Trim().StartsWith('+') || l.Text.Trim().StartsWith('-')).Select(l => int.Parse(l.Text.Trim())).ToArray();
+        Assert.True(Device.WaitFor(() => points() is var p && p.SequenceEqual(p.OrderDescending()), TimeSpan.FromSeconds(10)));
+        var descending = points();
         PhoneApp.TapButton("Points");
         PhoneApp.WaitFor("(image iconsortasc)");
-        var ascending = Device.ScreenLines().Where(l => l.Text.Trim().StartsWith('+') || l.Text.Trim().StartsWith('-')).Select(l => int.Parse(l.Text.Trim())).ToArray();
+        Assert.True(Device.WaitFor(() => points() is var p && p.SequenceEqual(p.Order()), TimeSpan.FromSeconds(10)));
 
-        Assert.Equal(descending.OrderDescending(), descending);
-        Assert.Equal(descending.Order(), ascending);
+        Assert.Equal(descending.Order(), points());
     }
 
     [Fact]
