@@ -40,15 +40,13 @@ namespace TorbeZo.Core.Attributes
         {
             // Unlisted values also map to "production", so events never carry another environment
             // name.
-            string envString = environment switch
+            return environment switch
             {
                 TorbeZo.Core.Common.Environment.Production => "production",
                 TorbeZo.Core.Common.Environment.Accept => "accept",
                 TorbeZo.Core.Common.Environment.Test => "test",
                 _ => "production"
             };
-
-            return envString;
         }
     }
 }

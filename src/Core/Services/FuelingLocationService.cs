@@ -57,11 +57,11 @@ internal class FuelingLocationService
             return null;
         }
 
-        return new PagedObservableCollection<IListItem>(response, async (int count) =>
+        return new PagedObservableCollection<IListItem>(response, async (int page) =>
         {
-            // Each further page clones the original request with the requested page count, so the
+            // Each further page clones the original request with the requested page number, so the
             // filter passed in is never mutated by paging.
-            return await DoFetchLocations(LocationApi.FetchLocations, filterRequest.Clone(count));
+            return await DoFetchLocations(LocationApi.FetchLocations, filterRequest.Clone(page));
         });
     }
 
@@ -69,7 +69,7 @@ internal class FuelingLocationService
         Func<FilterRequest, Task<LocationCollectionSegment>> apiFunc, FilterRequest filterRequest)
     {
         return await apiFunc(filterRequest)
-            .ContinueWith((task =>
+            .ContinueWith(task =>
             {
                 // A failure or a null segment becomes null, and the public fetch methods then return
                 // null instead of an empty collection.
@@ -91,7 +91,7 @@ internal class FuelingLocationService
                     CurrentPage = filterRequest.PageNumber,
                     Items = paginationResult.Items ?? []
                 };
-            }));
+            });
     }
 
     public async Task<PagedObservableCollection<LocationResponse>> FetchFavoriteLocations(int pageNumber, int pageSize)
@@ -102,9 +102,9 @@ internal class FuelingLocationService
             return null;
         }
 
-        return new PagedObservableCollection<LocationResponse>(response, async (int count) =>
+        return new PagedObservableCollection<LocationResponse>(response, async (int page) =>
         {
-            return await DoFetchFavoriteLocations(LocationApi.FetchFavoriteLocations, count, pageSize);
+            return await DoFetchFavoriteLocations(LocationApi.FetchFavoriteLocations, page, pageSize);
         });
     }
 
@@ -112,7 +112,7 @@ internal class FuelingLocationService
         Func<int, int, Task<FavoriteCollectionSegment>> apiFunc, int pageNumber, int pageSize)
     {
         return await apiFunc(pageNumber, pageSize)
-            .ContinueWith((task =>
+            .ContinueWith(task =>
             {
                 if (!task.IsCompletedSuccessfully || task.Result == null)
                 {
@@ -135,7 +135,7 @@ internal class FuelingLocationService
                     CurrentPage = pageNumber,
                     Items = items
                 };
-            }));
+            });
     }
 
     public FilterDataResponse[] GetFuelFilterDataResponses()

@@ -49,13 +49,13 @@ internal class NotificationService : INotificationController
     }
 
     /// <summary>
-    /// A failed call is ignored, so logout goes on.
-    /// </summary>
-    /// <summary>
     /// The platform's push token, null while there is none.
     /// </summary>
     public Task<string> GetToken() => Platform?.GetToken() ?? Task.FromResult<string>(null);
 
+    /// <summary>
+    /// A failed call is ignored, so logout goes on.
+    /// </summary>
     public async Task UnRegister()
     {
         if (_registeredToken is null)

@@ -99,10 +99,9 @@ class PermissionService : ITranslatable
         // requested directly; the system decides whether to prompt again.
         if (hasAskedLocationPermission || hasAskedNotificationsPermission)
         {
-            const PermissionType permission = PermissionType.Location | PermissionType.Notifications;
             DependencyResolver.Resolve<IInteractionsService>().RequestPermission(this, new RequestPermissionEventArgs
             {
-                PermissionTypes = permission,
+                PermissionTypes = PermissionType.Location | PermissionType.Notifications,
                 Callback = OnRequestPermission
             });
             return;
@@ -180,10 +179,10 @@ class PermissionService : ITranslatable
             new NoticeDialogViewModel(noticeDialogItems.ToArray(), noticeDialogItems.Count == 1, true, footerActions.ToArray()));
     }
 
-    void OnRequestPermission(PermissionType obj)
+    void OnRequestPermission(PermissionType type)
     {
-        OnRequestLocationPermission(obj);
-        OnRequestNotificationPermission(obj);
+        OnRequestLocationPermission(type);
+        OnRequestNotificationPermission(type);
     }
 
     void DoRequestLocationPermission(object param) =>

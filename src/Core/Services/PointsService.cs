@@ -58,7 +58,7 @@ class PointsService
         }
 
         return new PagedObservableCollection<TransactionResponse>(response,
-            async count => await DoFetchTransactions(PointsApi.FetchTransactions, count, pageSize, sortingType, sortingDirection));
+            async page => await DoFetchTransactions(PointsApi.FetchTransactions, page, pageSize, sortingType, sortingDirection));
     }
 
     static async Task<IPaginationResponse?> DoFetchTransactions(
@@ -74,7 +74,7 @@ class PointsService
                 // task.
                 if (!task.IsCompletedSuccessfully || task.Result == null)
                 {
-                    return (PaginationResponse?)null;
+                    return null;
                 }
 
                 TransactionCollectionSegment collectionSegment = task.Result;

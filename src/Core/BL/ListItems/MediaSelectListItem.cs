@@ -29,7 +29,7 @@ namespace TorbeZo.Core.BL.ListItems
         /// Picker delegate supplied by the owner. The argument order is fixed by the call in
         /// AddItem.
         /// </summary>
-        private Action<string, string, string[], MediaPickType, Action<MediaInteractionPickedEventArgs>, bool, bool, Action, int, Action<Exception>> Action { get; }
+        private Action<string, string, string[], MediaPickType, Action<MediaInteractionPickedEventArgs>, bool, bool, Action, int, Action<Exception>> PickMedia { get; }
 
         public FreedObservableCollection<IListItem> Items
         {
@@ -45,7 +45,7 @@ namespace TorbeZo.Core.BL.ListItems
 
         #region Constructors
 
-        public MediaSelectListItem(Action<string, string, string[], MediaPickType, Action<MediaInteractionPickedEventArgs>, bool, bool, Action, int, Action<Exception>> action)
+        public MediaSelectListItem(Action<string, string, string[], MediaPickType, Action<MediaInteractionPickedEventArgs>, bool, bool, Action, int, Action<Exception>> pickMedia)
         {
             this.SetTranslations();
 
@@ -55,7 +55,7 @@ namespace TorbeZo.Core.BL.ListItems
                 new MediaSelectAddListItem(this)
             ];
 
-            Action = action;
+            PickMedia = pickMedia;
 
             OnSave = (_, value) =>
             {
@@ -65,11 +65,9 @@ namespace TorbeZo.Core.BL.ListItems
 
                 // OfType skips the add tile. A null Bytes gives just the prefix,
                 // "data:image/png;base64,", with an empty payload.
-                var images =
+                outageRequest.Images =
                     Items.OfType<MediaSelectItem>()
                         .Select(i => "data:image/png;base64," + Convert.ToBase64String(i.Bytes ?? [ ])).ToArray();
-
-                outageRequest.Images = images;
             };
         }
 
@@ -83,7 +81,7 @@ namespace TorbeZo.Core.BL.ListItems
             // language.
             this.SetTranslations();
 
-            Action(T_PickFile ?? string.Empty, string.Empty, ["image/jpeg", "image/png", "image"], MediaPickType.Multiple, MediaPicked, true, false, () => { }, 5, ex => { });
+            PickMedia(T_PickFile ?? string.Empty, string.Empty, ["image/jpeg", "image/png", "image"], MediaPickType.Multiple, MediaPicked, true, false, () => { }, 5, ex => { });
         }
 
         private void MediaPicked(MediaInteractionPickedEventArgs args)

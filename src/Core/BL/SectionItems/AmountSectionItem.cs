@@ -22,9 +22,9 @@ namespace TorbeZo.Core.BL.SectionItems
         {
             MinValue = minValue;
             ValidateFunction = si => si.GetValue<int>() >= minValue;
-            C_Add = new Command(GetType().FullName + "_Add", q => DoUpdateValue(stepSize)) { Icon = Images.IconAdd };
+            C_Add = new Command(GetType().FullName + "_Add", _ => DoUpdateValue(stepSize)) { Icon = Images.IconAdd };
             // Subtract is disabled once the value reaches MinValue. Add has no upper limit.
-            C_Subtract = new Command(GetType().FullName + "_Subtract", CanDoSubtract, q => DoUpdateValue(-stepSize)) { Icon = Images.IconSubtract };
+            C_Subtract = new Command(GetType().FullName + "_Subtract", CanDoSubtract, _ => DoUpdateValue(-stepSize)) { Icon = Images.IconSubtract };
             C_Set = new Command(GetType().FullName + "_Set", DoSetValue);
         }
 

@@ -33,6 +33,6 @@ internal class AuthApi(EnvironmentService environmentService) : BaseAuthApi(envi
     public Task<bool> RevokeToken(RevokeTokenRequest request)
         => AuthPost<BaseResponse>("oauth/revoke", new JsonRequest<RevokeTokenRequest>
         {
-            Request = request!
+            Request = request
         }).ContinueWith(t => GetException(t.Exception) is NoContentException);
 }

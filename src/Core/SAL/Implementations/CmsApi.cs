@@ -26,16 +26,12 @@ class CmsApi : BaseApi, ICmsApi
 
     public async Task<ListResponse<LanguageResponse>> FetchLanguages()
     {
-        var response = await Get<ListResponse<LanguageResponse>>($"localization/languages");
-
-        return response;
+        return await Get<ListResponse<LanguageResponse>>("localization/languages");
     }
 
     public async Task<ListResponse<CountryResponse>> FetchCountries()
     {
-        var response = await Get<ListResponse<CountryResponse>>($"localization/countries");
-
-        return response;
+        return await Get<ListResponse<CountryResponse>>("localization/countries");
     }
 
     /// <summary>
@@ -45,40 +41,30 @@ class CmsApi : BaseApi, ICmsApi
     /// </summary>
     public async Task<ListResponse<TranslationTypeResponse>> FetchTranslationTypes(int? id = null)
     {
-        var response = await Get<ListResponse<TranslationTypeResponse>>($"localization/translations"+(id is null ? string.Empty : $"/{id}"));
-
-        return response;
+        return await Get<ListResponse<TranslationTypeResponse>>("localization/translations"+(id is null ? string.Empty : $"/{id}"));
     }
 
     public async Task<ListResponse<FuelTypeResponse>> FetchFuelTypes()
     {
         // The language id is read at call time, so the returned names follow the currently
         // configured language.
-        var response = await Get<ListResponse<FuelTypeResponse>>($"refuelinglocations/fuels?language={CoreConfigAttribute.GetLanguageId()}");
-
-        return response;
+        return await Get<ListResponse<FuelTypeResponse>>($"refuelinglocations/fuels?language={CoreConfigAttribute.GetLanguageId()}");
     }
 
     public async Task<ListResponse<OutageTypeResponse>> FetchOutageTypes()
     {
         // Unlike the other lookups this one goes through AuthGet, so the request carries the
         // user's token.
-        var response = await AuthGet<ListResponse<OutageTypeResponse>>($"refuelinglocations/outage/types");
-
-        return response;
+        return await AuthGet<ListResponse<OutageTypeResponse>>("refuelinglocations/outage/types");
     }
 
     public async Task<ListResponse<VehicleTypeResponse>> FetchVehicleTypes()
     {
-        var response = await Get<ListResponse<VehicleTypeResponse>>($"refuelinglocations/vehicleTypes?language={CoreConfigAttribute.GetLanguageId()}");
-
-        return response;
+        return await Get<ListResponse<VehicleTypeResponse>>($"refuelinglocations/vehicleTypes?language={CoreConfigAttribute.GetLanguageId()}");
     }
 
     public async Task<ListResponse<FilterDataResponse>> FetchPaymentMethodes()
     {
-        var response = await Get<ListResponse<FilterDataResponse>>($"refuelinglocations/paymentMethods?language={CoreConfigAttribute.GetLanguageId()}");
-
-        return response;
+        return await Get<ListResponse<FilterDataResponse>>($"refuelinglocations/paymentMethods?language={CoreConfigAttribute.GetLanguageId()}");
     }
 }

@@ -45,9 +45,7 @@ class LocationsApi : BaseApi, ILocationsApi
 
     public async Task<FavoriteCollectionSegment> FetchFavoriteLocations(int pageNumber, int pageSize)
     {
-        var response = await AuthGet<FavoriteCollectionSegment>($"refuelinglocations/favorites?pageNumber={pageNumber}&pageSize={pageSize}");
-
-        return response;
+        return await AuthGet<FavoriteCollectionSegment>($"refuelinglocations/favorites?pageNumber={pageNumber}&pageSize={pageSize}");
     }
 
     /// <summary>
@@ -80,13 +78,8 @@ class LocationsApi : BaseApi, ILocationsApi
     
     public async Task<bool> ReportOutage(OutageRequest request)
     {
-        JsonRequest<OutageRequest> apiRequest = new()
-        {
-            Request = request
-        };
-        
         // Only a faulted or cancelled request counts as failure; the Success flag in the body is
         // not checked.
-        return await AuthPost<BaseResponse>("refuelinglocations/outage/report", apiRequest).ContinueWith(task => task.IsCompletedSuccessfully);
+        return await AuthPost<BaseResponse>("refuelinglocations/outage/report", new JsonRequest<OutageRequest> { Request = request }).ContinueWith(task => task.IsCompletedSuccessfully);
     }
 }

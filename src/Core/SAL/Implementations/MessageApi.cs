@@ -25,22 +25,18 @@ class MessageApi : BaseApi, IMessageApi
 
     public async Task<MessageResponse> FetchMessage(int id)
     {
-        var response = await AuthGet<MessageResponse>($"messagebox/messages/{id}");
-
-        return response;
+        return await AuthGet<MessageResponse>($"messagebox/messages/{id}");
     }
 
     public async Task<MessageCollectionSegment> FetchMessages(int pageNumber, int pageSize)
     {
-        var response = await AuthGet<MessageCollectionSegment>($"messagebox/messages?pageNumber={pageNumber}&pageSize={pageSize}");
-
-        return response;
+        return await AuthGet<MessageCollectionSegment>($"messagebox/messages?pageNumber={pageNumber}&pageSize={pageSize}");
     }
 
     /// <summary>
     /// Any fault yields false rather than throwing; true only when the unread count is above zero.
     /// </summary>
-    public async Task<bool> HasUnreadMessages() => await AuthGet<SimpleResponse<int>>($"messagebox/amountunread").ContinueWith(task => task.IsCompletedSuccessfully && task.Result.Data > 0);
+    public async Task<bool> HasUnreadMessages() => await AuthGet<SimpleResponse<int>>("messagebox/amountunread").ContinueWith(task => task.IsCompletedSuccessfully && task.Result.Data > 0);
 
     /// <summary>
     /// Only a faulted or cancelled request counts as failure; the response body is ignored.

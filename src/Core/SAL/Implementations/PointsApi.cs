@@ -26,23 +26,17 @@ class PointsApi : BaseApi, IPointsApi
 
     public async Task<SimpleResponse<int>> FetchPoints()
     {
-        var response = await AuthGet<SimpleResponse<int>>($"points");
-
-        return response;
+        return await AuthGet<SimpleResponse<int>>("points");
     }
 
     public async Task<ProductResponse> FetchProduct(int id)
     {
-        var response = await AuthGet<ProductResponse>($"points/products/{id}");
-
-        return response;
+        return await AuthGet<ProductResponse>($"points/products/{id}");
     }
 
     public async Task<ListResponse<ProductCategoryResponse>> FetchProductCategories()
     {
-        var response = await AuthGet<ListResponse<ProductCategoryResponse>>($"points/products/categories");
-
-        return response;
+        return await AuthGet<ListResponse<ProductCategoryResponse>>("points/products/categories");
     }
 
     public async Task<ListResponse<ProductResponse>> FetchProducts(int? categoryId, string sortingKey)
@@ -53,24 +47,18 @@ class PointsApi : BaseApi, IPointsApi
         // Concatenating null with a string gives the other operand, so the result is e.g.
         // "?categories=5&sortBy=price", "?sortBy=price", "?categories=5" or an empty string.
         string? query = (categoryId.HasValue ? $"?categories={categoryId.Value}" : null) + sortQuery;
-        var response = await AuthGet<ListResponse<ProductResponse>>($"points/products{query}");
-        
-        return response;
+        return await AuthGet<ListResponse<ProductResponse>>($"points/products{query}");
     }
 
     public async Task<SortOptionResponse> FetchSortOptions()
     {
-        var response = await AuthGet<SortOptionResponse>($"points/products/sortOptions");
-
-        return response;
+        return await AuthGet<SortOptionResponse>("points/products/sortOptions");
     }
 
     public async Task<TransactionCollectionSegment> FetchTransactions(int pageNumber, int pageSize, SortingType sortingType, SortingDirection sortingDirection)
     {
         // Enum names are lower-cased for the query, e.g. a value named Date is sent as "date".
-        var response = await AuthGet<TransactionCollectionSegment>($"transactions?pageNumber={pageNumber}&pageSize={pageSize}&orderBy={sortingType.ToString().ToLowerInvariant()}&SortDirection={sortingDirection.ToString().ToLowerInvariant()}");
-
-        return response;
+        return await AuthGet<TransactionCollectionSegment>($"transactions?pageNumber={pageNumber}&pageSize={pageSize}&orderBy={sortingType.ToString().ToLowerInvariant()}&SortDirection={sortingDirection.ToString().ToLowerInvariant()}");
     }
 
     /// <summary>

@@ -52,8 +52,7 @@ internal class TokenHolder : Contracts.ITokenHolder
 			// AccessToken instead.
 			if (!value.HasValue) return;
 
-			var valueTicks = value.Value.Ticks;
-			Preferences.Set(nameof(ExpiresAt), valueTicks);
+			Preferences.Set(nameof(ExpiresAt), value.Value.Ticks);
 		}
 	}
 

@@ -168,11 +168,11 @@ internal class FilterViewModel : AppViewModel, IMvxViewModel<FilterRequest>
     {
         // Items are looked up by Key but identified by Label; UpdateCheckSections finds them again
         // by that Label, so two keys sharing a label would update the same item.
-        TorbeZo.Core.SAL.Responses.CMS.FilterDataResponse? i = LocationService.FilterDataResponses.FirstOrDefault(i => string.Equals(i.Key, key));
+        TorbeZo.Core.SAL.Responses.CMS.FilterDataResponse? filterData = LocationService.FilterDataResponses.FirstOrDefault(i => string.Equals(i.Key, key));
         return new OGCheckboxSectionItem
         {
-            Id = i?.Label,
-            Title = $"{i?.Label} ({i?.Count})",
+            Id = filterData?.Label,
+            Title = $"{filterData?.Label} ({filterData?.Count})",
             Value = value ?? false,
             OnValueChanged = (si, v) => OnValueChanged(),
             OnSave = (si, v) =>
@@ -288,14 +288,14 @@ internal class FilterViewModel : AppViewModel, IMvxViewModel<FilterRequest>
     
     private void UpdateCountries()
     {
-        TorbeZo.Core.SAL.Responses.CMS.FilterDataResponse[] counties = LocationService.FilterDataResponses
+        TorbeZo.Core.SAL.Responses.CMS.FilterDataResponse[] countries = LocationService.FilterDataResponses
             .Where(i => string.Equals(i.Key, CountryKey))
             .OrderBy(i => i.FullName)
             .ToArray();
         
-        for (var index = 0; index < counties.Length; index++)
+        for (var index = 0; index < countries.Length; index++)
         {
-            TorbeZo.Core.SAL.Responses.CMS.FilterDataResponse country = counties[index];
+            TorbeZo.Core.SAL.Responses.CMS.FilterDataResponse country = countries[index];
             
             // Countries without an item on screen are skipped, so data that gains a new country
             // only changes counts, not the list, until sections are rebuilt.

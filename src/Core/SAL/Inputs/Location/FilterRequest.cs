@@ -177,7 +177,7 @@ internal class FilterRequest : IEntity
         // Asks for up to 10000 results in one page. Fuel and vehicle ids must be numeric text for
         // Convert.ToInt32. Without an account nothing matches. SemiSupport is true only for a
         // semi-truck and otherwise stays null, so that parameter is omitted.
-        var filter = new FilterRequest()
+        return new FilterRequest()
         {
             PageNumber = 1,
             PageSize = 10000,
@@ -187,8 +187,6 @@ internal class FilterRequest : IEntity
             SemiSupport = vehicles.FirstOrDefault(i => Convert.ToInt32(i.Id) == me?.VehicleTypeId)?.IsSemiTruck != true ?
                 null : true,
         };
-
-        return filter;
     }
 
     /// <summary>

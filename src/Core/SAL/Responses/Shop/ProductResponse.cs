@@ -37,7 +37,7 @@ internal class ProductResponse : BaseResponse, IListItem, IExtraTrackingInfo
 	/// Each image URL is prefixed with the API endpoint, and the result is cached on first access,
 	/// so a later endpoint change does not affect it.
 	/// </summary>
-	public string[] DisplayImages => _displayImages ??= [.. (this.Images?.Select(i => $"{Mvx.IoCProvider.Resolve<EnvironmentService>().ApiEndpoint}{i.Url}").OfType<string>() ?? [])];
+	public string[] DisplayImages => _displayImages ??= [.. (this.Images?.Select(i => $"{Mvx.IoCProvider.Resolve<EnvironmentService>().ApiEndpoint}{i.Url}") ?? [])];
 
 	public string Id => ProductId.ToString();
 
