@@ -29,7 +29,7 @@ namespace TorbeZo.Android.Common
         public static int LoaderSize => ViewExtensions.DpToPx(32);
 
         public static int ButtonHeight => ViewExtensions.DpToPx(46);
-        public static int CornerRadius => ViewExtensions.DpToPx(5);
+        public static int CornerRadius => ViewExtensions.DpToPx(Core.UI.Dimensions.CornerRadius);
 
         public static int NavigationBarHeight => ViewExtensions.DpToPx(48);
 

@@ -82,8 +82,7 @@ internal abstract class AnimatedDialog<TViewModel>
 	{
 		if (Content == null || animation!.AnimatedValue == null) return;
 
-		var value = (int) animation!.AnimatedValue!;
-		Content!.TranslationY = value;
+		Content!.TranslationY = (int)animation!.AnimatedValue!;
 	}
 
 	private void ShowDialog() => AnimateDialog(

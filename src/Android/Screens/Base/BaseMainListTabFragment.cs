@@ -3,6 +3,7 @@ using Freed.Android.UI;
 using MvvmCross.Binding.BindingContext;
 using TorbeZo.Android.UI.Components.NavigationBar;
 using TorbeZo.Core.ViewModels;
+using TorbeZo.Android.Common;
 using TorbeZo.Core.ViewModels.Common;
 using System;
 
@@ -15,8 +16,8 @@ namespace TorbeZo.Android.Screens.Base
     {
         public NavigationBar NavigationBar;
 
-        protected override string TabLayoutResourceId => "MAIN_TABS";
-        protected override string ViewPagerResourceId => "MAIN_PAGER";
+        protected override string TabLayoutResourceId => Constants.MAIN_TABS;
+        protected override string ViewPagerResourceId => Constants.MAIN_PAGER;
         protected override Type ActivityHostViewModelType => typeof(MainViewModel);
         protected virtual bool ShowTitle => true;
 

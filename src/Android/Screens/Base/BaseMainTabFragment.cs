@@ -4,6 +4,7 @@ using MvvmCross.Binding.BindingContext;
 using TorbeZo.Android.UI.Components.NavigationBar;
 using TorbeZo.Core.UI;
 using TorbeZo.Core.ViewModels;
+using TorbeZo.Android.Common;
 using TorbeZo.Core.ViewModels.Common;
 using System;
 
@@ -16,8 +17,8 @@ namespace TorbeZo.Android.Screens.Base
     internal abstract class BaseMainTabFragment<TViewModel> : AppBaseTabFragment<TViewModel> where TViewModel : AppViewModel
     {
         protected NavigationBar NavigationBar;
-        protected override string TabLayoutResourceId => "MAIN_TABS";
-        protected override string ViewPagerResourceId => "MAIN_PAGER";
+        protected override string TabLayoutResourceId => Constants.MAIN_TABS;
+        protected override string ViewPagerResourceId => Constants.MAIN_PAGER;
         protected override Type ActivityHostViewModelType => typeof(MainViewModel);
 
         protected override void AddHeader(global::Android.Widget.LinearLayout layout)

@@ -61,7 +61,7 @@ internal class ActionsDialogFragment : AnimatedDialog<ActionDialogViewModel>
         var background = new GradientDrawable();
         background.SetColor(TorbeZo.Core.UI.Colors.White.ToColor());
         // Only the top two corners are rounded, so the sheet meets the screen bottom square.
-        background.SetCornerRadii((float)Dimensions.HalfPadding, (float)Dimensions.HalfPadding, 0, 0);
+        background.SetCornerRadii(Dimensions.HalfPadding, Dimensions.HalfPadding, 0, 0);
 
         var view = ViewBuilder
            .CreateView<LinearLayout>(Context, ViewBuilder.Match, ViewBuilder.Wrap)
@@ -73,13 +73,13 @@ internal class ActionsDialogFragment : AnimatedDialog<ActionDialogViewModel>
            .AddTo(Content);
 
 
-        var background2 = new GradientDrawable();
-        background2.SetColor(TorbeZo.Core.UI.Colors.DragHandlerColor.ToColor());
-        background2.CornerRadius = 4.DpToPx();
+        var handleBackground = new GradientDrawable();
+        handleBackground.SetColor(TorbeZo.Core.UI.Colors.DragHandlerColor.ToColor());
+        handleBackground.CornerRadius = 4.DpToPx();
 
         // A 40 by 4 dp rounded bar acting as a drag handle above the header.
         ViewBuilder.CreateView<View>(Context, 40.DpToPx(), 4.DpToPx())
-            .SetBackground(background2)
+            .SetBackground(handleBackground)
             .AddTo(view);
 
         var top = ViewBuilder

@@ -54,7 +54,7 @@ internal class DateTimeDialog : AnimatedDialog<DateTimeViewModel>
         var background = new GradientDrawable();
         // Only the top corners are rounded, 10 dp each, because the panel is anchored to the
         // bottom edge.
-        background.SetCornerRadii((float)10.DpToPx(), (float)10.DpToPx(), 0, 0);
+        background.SetCornerRadii(10.DpToPx(), 10.DpToPx(), 0, 0);
         background.SetColor(Colors.White.ToColor());
 
         var body = ViewBuilder.CreateView<LinearLayout>(Context, ViewBuilder.Match, ViewBuilder.Wrap)

@@ -94,15 +94,15 @@ class NoticeDialogFragment : AnimatedDialog<NoticeDialogViewModel>, INotifyPrope
         
         // With more than one page, the list gets zero height and weight 1, so it fills the space
         // the dots and footer leave.
-        var hasItems = ViewModel.Items?.Count > 1;
-        _list = ViewBuilder.CreateView<HorizontalListView>(Context!, ViewBuilder.Match, hasItems ? 0 : ViewBuilder.Wrap);
+        var hasSeveralPages = ViewModel.Items?.Count > 1;
+        _list = ViewBuilder.CreateView<HorizontalListView>(Context!, ViewBuilder.Match, hasSeveralPages ? 0 : ViewBuilder.Wrap);
         _list.AddSelector(typeof(NoticeDialogHelperView), typeof(NoticeDialogHelper));
         // Removing first keeps the handler attached only once if the UI is built again.
         _list.PageSelected -= OnPageSelected;
         _list.PageSelected += OnPageSelected;
         _list.BindingContext = BindingContext;
         inner.AddView(_list);
-        if (hasItems) {
+        if (hasSeveralPages) {
             _list.SetWeight(1);
         }
         

@@ -68,8 +68,8 @@ namespace TorbeZo.Android.Screens.Locations
         /// Both tab fragments must name the same tab layout and pager resources to appear as pages
         /// of one host.
         /// </summary>
-        protected override string TabLayoutResourceId => "LOCATION_TABS";
-        protected override string ViewPagerResourceId => "LOCATION_PAGER";
+        protected override string TabLayoutResourceId => Constants.LOCATION_TABS;
+        protected override string ViewPagerResourceId => Constants.LOCATION_PAGER;
 
         protected override Type FragmentHostViewType
         {

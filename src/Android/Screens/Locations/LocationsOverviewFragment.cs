@@ -172,11 +172,11 @@ namespace TorbeZo.Android.Screens.Locations
 
             var tabs = ViewBuilder.CreateView<CommonTabLayout>(Context, ViewBuilder.Match, ViewBuilder.Wrap);
             tabs.OnTabSelectedAction = OnTabSelected;
-            tabs.Id = "LOCATION_TABS".Id();
+            tabs.Id = Constants.LOCATION_TABS.Id();
             rootLayout.AddView(tabs);
 
             var pager = ViewBuilder.CreateView<BaseViewPager>(Context, ViewBuilder.Match);
-            pager.Id = "LOCATION_PAGER".Id();
+            pager.Id = Constants.LOCATION_PAGER.Id();
             rootLayout.AddView(pager);
 
             var backgroundDrawable = new GradientDrawable();

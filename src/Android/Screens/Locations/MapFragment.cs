@@ -27,8 +27,8 @@ namespace TorbeZo.Android.Screens.Locations
 
         LocationMapView _map;
 
-        protected override string TabLayoutResourceId => "LOCATION_TABS";
-        protected override string ViewPagerResourceId => "LOCATION_PAGER";
+        protected override string TabLayoutResourceId => Constants.LOCATION_TABS;
+        protected override string ViewPagerResourceId => Constants.LOCATION_PAGER;
 
 
         protected override Type FragmentHostViewType

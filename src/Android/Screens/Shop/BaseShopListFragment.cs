@@ -24,9 +24,9 @@ namespace TorbeZo.Android.Screens.Shop
 
         protected override Expression<Func<TViewModel, object>> ItemsSource => vm => vm.Items;
 
-        protected override string TabLayoutResourceId => "SHOP_TABS";
+        protected override string TabLayoutResourceId => Constants.SHOP_TABS;
 
-        protected override string ViewPagerResourceId => "SHOP_PAGER";
+        protected override string ViewPagerResourceId => Constants.SHOP_PAGER;
 
         protected override Type ActivityHostViewModelType => typeof(MainViewModel);
 

@@ -39,12 +39,12 @@ internal class ShopOverviewFragment : BaseMainTabFragment<OverviewViewModel>
 		shopTabBar.SetClipToPadding(false);
 		shopTabBar.OnTabSelectedAction = OnTabSelected;
 		// Fixed ids let the tab bar and pager be found and restored by id.
-		shopTabBar.Id = ResourceIdUtils.Id("SHOP_TABS");
+		shopTabBar.Id = Constants.SHOP_TABS.Id();
 		Content?.AddView(shopTabBar);
 
-		var vp = ViewBuilder.CreateView<BaseViewPager>(Context, ViewBuilder.Match);
-		vp.Id = ResourceIdUtils.Id("SHOP_PAGER");
-		Content?.AddView(vp);
+		var pager = ViewBuilder.CreateView<BaseViewPager>(Context, ViewBuilder.Match);
+		pager.Id = Constants.SHOP_PAGER.Id();
+		Content?.AddView(pager);
 	}
 
 	private void OnTabSelected(ShopTab tab)

@@ -28,15 +28,14 @@ internal class CheckboxView : LinearLayout, INotifyPropertyChanged
     {
         SetGravity(GravityFlags.CenterVertical | GravityFlags.Left);
 
-        var ovalShape = new GradientDrawable();
-        ovalShape.SetColor(Colors.White.ToColor());
-        // A 2dp corner radius keeps the box square-looking rather than round, despite the variable
-        // name.
-        ovalShape.SetCornerRadius(2.DpToPx());
-        ovalShape.SetStroke(1.DpToPx(), Colors.Black.ToColor());
+        var boxShape = new GradientDrawable();
+        boxShape.SetColor(Colors.White.ToColor());
+        // A 2dp corner radius keeps the box square-looking rather than round.
+        boxShape.SetCornerRadius(2.DpToPx());
+        boxShape.SetStroke(1.DpToPx(), Colors.Black.ToColor());
 
         _check = ViewBuilder.CreateView<FreedImageView>(context, Dimensions.IconSize20);
-        _check.Background = ovalShape;
+        _check.Background = boxShape;
         AddView(_check);
         
         _title = ViewBuilder.CreateView<HtmlTextView>(Context, ViewBuilder.Match, ViewBuilder.Wrap);

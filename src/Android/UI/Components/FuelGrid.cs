@@ -59,7 +59,7 @@ internal class FuelGrid : GridLayout
         for (var i = 0; i < _fuels.Length; i++)
         {
             var rowStart = i * 2;
-            var rowStart2 = rowStart + 1;
+            var messageRow = rowStart + 1;
             var fuel = _fuels[i];
             var hasOutage = fuel.HasOutage;
 
@@ -71,8 +71,8 @@ internal class FuelGrid : GridLayout
                 HasOutage = fuel.HasOutage,
                 LayoutParameters = new LayoutParams(InvokeSpec(rowStart, 2, hasOutage ? TopAlighment : Center), InvokeSpec(0, Center))
                 {
-                    Width = 30.DpToPx(),
-                    Height = 30.DpToPx()
+                    Width = Dimensions.IconSize30,
+                    Height = Dimensions.IconSize30
                 }
             };
             icon.SetMarginRight(Dimensions.HalfPadding);
@@ -113,7 +113,7 @@ internal class FuelGrid : GridLayout
             {
                 Visibility = hasOutage ? ViewStates.Visible : ViewStates.Gone,
                 Text = fuel.Message,
-                LayoutParameters = new LayoutParams(InvokeSpec(rowStart2, Center), InvokeSpec(1, 2, LeftAlighment))
+                LayoutParameters = new LayoutParams(InvokeSpec(messageRow, Center), InvokeSpec(1, 2, LeftAlighment))
                 {
                     Width = ViewBuilder.Wrap,
                     Height = ViewBuilder.Wrap

@@ -17,7 +17,7 @@ namespace TorbeZo.Android.UI.ViewHolders
     /// </summary>
     internal class MediaSelectAddListView : BaseViewHolder<MediaSelectAddListItem>
     {
-        private readonly IconButton _image;
+        private readonly IconButton _addButton;
 
         public MediaSelectAddListView(ViewGroup itemView, IMvxAndroidBindingContext context) : base(itemView, context)
         {
@@ -39,14 +39,14 @@ namespace TorbeZo.Android.UI.ViewHolders
             itemView.Background = drawable;
             // The 55 dp button nearly fills the 60 dp tile, leaving a small margin inside the
             // dashed border.
-            _image = ViewBuilder.CreateView<IconButton>(Context, 55.DpToPx());
-            itemView.AddView(_image);
+            _addButton = ViewBuilder.CreateView<IconButton>(Context, 55.DpToPx());
+            itemView.AddView(_addButton);
         }
 
         protected override void Bind()
         {
             var set = this.CreateBindingSet<MediaSelectAddListView, MediaSelectAddListItem>();
-            set.Bind(_image).For("DataContext").To(x => x.AddCommand);
+            set.Bind(_addButton).For("DataContext").To(x => x.AddCommand);
             set.Apply();
         }
     }

@@ -83,7 +83,7 @@ namespace TorbeZo.Android.UI.ViewHolders
 
 			var chevronBg = new GradientDrawable();
 			chevronBg.SetColor(Colors.DarkGreen.ToColor());
-			chevronBg.SetCornerRadius((float)Dimensions.CornerRadius);
+			chevronBg.SetCornerRadius(Dimensions.CornerRadius);
 
 			_chevron = ViewBuilder.CreateView<FreedImageView>(Context, Dimensions.IconSize24);
 			_chevron.SetMarginRight(Dimensions.HalfPadding);

@@ -44,7 +44,6 @@ namespace TorbeZo.Android.UI.ViewHolders
 			set.Bind(_input).For("Title").To(x => x.Title);
 			set.Bind(_input).For("ErrorText").To(x => x.ErrorText);
 			set.Bind(_input).For("Enabled").To(x => x.IsEnabled);
-			// One-way, as written; nothing here binds typed text back to Value.
 			set.Bind(_input).For("Text").To(x => x.Value);
 			set.Bind(_input).For("Hint").To(x => x.Placeholder);
 			// SecureInput and KeyboardType are passed through to the input as given.

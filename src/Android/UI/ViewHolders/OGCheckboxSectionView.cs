@@ -53,7 +53,6 @@ namespace TorbeZo.Android.UI.ViewHolders
 			var set = this.CreateBindingSet<OGCheckboxSectionView, OGCheckboxSectionItem>();
 
 			set.Bind(_checkbox).For("Text").To(x => x.Title);
-			// One-way as written; the checked state is not bound back to Value here.
 			set.Bind(_checkbox).For("Checked").To(x => x.Value);
 
 			set.Bind(_title).For(v => v.Text).To(x => x.GroupName);

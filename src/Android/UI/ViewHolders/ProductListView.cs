@@ -26,7 +26,7 @@ namespace TorbeZo.Android.UI.ViewHolders
         readonly GlideRoundedCornersImageView _image;
         readonly TitleView _title;
         readonly TitleView _amountOfPoints;
-        readonly LabelGroupLayout _label;
+        readonly LabelGroupLayout _labels;
 
         public ProductListView(ViewGroup itemView, IMvxAndroidBindingContext context) : base(itemView, context)
         {
@@ -55,11 +55,11 @@ namespace TorbeZo.Android.UI.ViewHolders
             textContainer.SetMarginLeft(Dimensions.Padding);
             container.AddView(textContainer);
 
-            _label = CreateView<LabelGroupLayout>(Context, ViewBuilder.Wrap);
+            _labels = CreateView<LabelGroupLayout>(Context, ViewBuilder.Wrap);
             // A quarter of Padding when HalfPadding is half of it. The labels sit tight above the
             // title.
-            _label.SetMarginBottom(Dimensions.HalfPadding / 2);
-            textContainer.AddView(_label);
+            _labels.SetMarginBottom(Dimensions.HalfPadding / 2);
+            textContainer.AddView(_labels);
 
             _title = CreateView<TitleView>(Context, ViewBuilder.Match, ViewBuilder.Wrap);
             _title.SetTextColor(Colors.Orange.ToColor());
@@ -76,7 +76,7 @@ namespace TorbeZo.Android.UI.ViewHolders
             var set = this.CreateBindingSet<ProductListView, ProductResponse>();
             set.Bind(_image).For("Url").To(x => x.PreviewImage);
             set.Bind(_title).For("Text").To(x => x.Title);
-            set.Bind(_label).For("Labels").To(x => x.Labels);
+            set.Bind(_labels).For("Labels").To(x => x.Labels);
             // Shows DisplayAmountOfPoints, which is already a display string, so no converter is
             // applied.
             set.Bind(_amountOfPoints).For("Text").To(x => x.DisplayAmountOfPoints);

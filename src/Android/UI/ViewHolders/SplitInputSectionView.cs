@@ -58,10 +58,8 @@ internal class SplitInputSectionView : BaseViewHolder<SplitInputSectionItem>
         set.Bind(_right).For(nameof(_right.Text)).To(x => x.RightSectionItem.Value);
         set.Bind(_right).For(nameof(_right.Hint)).To(x => x.RightSectionItem.Placeholder);
         set.Bind(_right).For(nameof(_right.SecureInput)).To(x => x.RightSectionItem.SecureInput);
-        // nameof yields only the member name, so the _left prefix still targets the KeyboardType
-        // property, here on _right.
-        set.Bind(_right).For(nameof(_left.KeyboardType)).To(x => x.RightSectionItem.KeyboardType);
-        set.Bind(_right).For(nameof(_left.Action)).To(x => x.RightSectionItem.ReturnAction);
+        set.Bind(_right).For(nameof(_right.KeyboardType)).To(x => x.RightSectionItem.KeyboardType);
+        set.Bind(_right).For(nameof(_right.Action)).To(x => x.RightSectionItem.ReturnAction);
 
         set.Apply();
     }

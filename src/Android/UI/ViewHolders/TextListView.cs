@@ -44,8 +44,7 @@ internal class TextListView : BaseViewHolder<TextListItem>
         var set = this.CreateBindingSet<TextListView, TextListItem>();
             
         set.Bind(_title).For(nameof(_title.Text)).To(x => x.Title);
-        // nameof gives just "Text", so this binds the Text property of _info.
-        set.Bind(_info).For(nameof(_title.Text)).To(x => x.Body);
+        set.Bind(_info).For(nameof(_info.Text)).To(x => x.Body);
 
         set.Apply();
     }

@@ -49,8 +49,7 @@ internal class ClosesLocationView : LinearLayout
         _name.SetWeight(1);
 
         _favorite = ViewBuilder.CreateView<IconButton>(Context, Dimensions.IconSize24);
-        // Hidden by default; nothing shown here makes it visible, so binding a command alone
-        // leaves it hidden.
+        // Hidden until a command is set as its data context.
         _favorite.Visibility = ViewStates.Gone;
         nameLayout.AddView(_favorite);
 

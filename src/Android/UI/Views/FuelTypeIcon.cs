@@ -21,7 +21,7 @@ internal class FuelTypeIcon : RelativeLayout
     
     public FuelTypeIcon(Context context) : base(context)
     {
-        _icon = ViewBuilder.CreateView<GlideImageView>(context, 26.DpToPx());
+        _icon = ViewBuilder.CreateView<GlideImageView>(context, Dimensions.IconSize26);
         AddView(_icon);
         _icon.AlignToParent(XAlign.Center, YAlign.Bottom);
         
@@ -40,7 +40,7 @@ internal class FuelTypeIcon : RelativeLayout
     {
         // Both dimensions are forced to 30dp whatever the parent asks, leaving room for the 26dp
         // icon plus the 8dp indicator overlap.
-        var measureSpec = MeasureSpec.MakeMeasureSpec(30.DpToPx(), MeasureSpecMode.Exactly);
+        var measureSpec = MeasureSpec.MakeMeasureSpec(Dimensions.IconSize30, MeasureSpecMode.Exactly);
         base.OnMeasure(measureSpec, measureSpec);
     }
 

@@ -30,20 +30,20 @@ public class LabelGroupLayout : ChipGroup
     /// Rebuilds all labels on each call; null or empty hides the group so it takes no space.
     /// Product labels use the larger heading size.
     /// </summary>
-    public void CreateLabels(string[] value, bool productLabels)
+    public void CreateLabels(string[] labels, bool productLabels)
     {
         RemoveAllViews();
-        if (value == null || value.Length == 0)
+        if (labels == null || labels.Length == 0)
         {
             this.Visibility = ViewStates.Gone;
             return;
         }
         this.Visibility = ViewStates.Visible;
-        foreach (var lbl in value)
+        foreach (var label in labels)
         {
             var labelView = ViewBuilder.CreateView<LabelView>(Context, ViewBuilder.Wrap);
             labelView.SetProductLabel(productLabels);
-            labelView.Text = lbl;
+            labelView.Text = label;
             AddView(labelView);
         }
     }

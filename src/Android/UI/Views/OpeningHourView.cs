@@ -13,21 +13,21 @@ namespace TorbeZo.Android.UI.Views;
 /// </summary>
 internal class OpeningHourView : LinearLayout
 {
-    private readonly TextView _key;
+    private readonly TextView _text;
 
     public OpeningHourView(Context context) : base(context)
     {
         SetGravity(GravityFlags.Left | GravityFlags.CenterVertical);
 
-        _key = ViewBuilder.CreateView<TextView>(context, ViewBuilder.Match, ViewBuilder.Wrap);
-        _key.SetTextColor(Colors.TextGray.ToColor());
-        _key.SetFont(Fonts.RegularFont.ToFont());
-        _key.SetSize(Fonts.P1FontSize);
-        AddView(_key);
+        _text = ViewBuilder.CreateView<TextView>(context, ViewBuilder.Match, ViewBuilder.Wrap);
+        _text.SetTextColor(Colors.TextGray.ToColor());
+        _text.SetFont(Fonts.RegularFont.ToFont());
+        _text.SetSize(Fonts.P1FontSize);
+        AddView(_text);
     }
 
     public string OpeningHour
     {
-        set => _key.Text = value;
+        set => _text.Text = value;
     }
 }

@@ -175,7 +175,7 @@ internal class SectionPlaceholderView : LinearLayout
 
         // The left icon gets a URL only for an item carrying a non-empty icon URL; otherwise it is
         // given an empty string.
-        var openMapsIconVisible = _value is IIconListItem { IconUrl.Length: > 0 };
-        _leftIcon.Url = openMapsIconVisible ? ((IIconListItem)_value).IconUrl : string.Empty;
+        var hasIconUrl = _value is IIconListItem { IconUrl.Length: > 0 };
+        _leftIcon.Url = hasIconUrl ? ((IIconListItem)_value).IconUrl : string.Empty;
     }
 }

@@ -41,12 +41,12 @@ internal class ButtonView : BaseButton
 		SetGravity(GravityFlags.Center);
 		this.SetPadding(0, Dimensions.HalfPadding);
 
-		var applyThemeLayout = ViewBuilder.CreateView<RelativeLayout>(Context, ViewBuilder.Wrap);
-		AddView(applyThemeLayout);
+		var centerLayout = ViewBuilder.CreateView<RelativeLayout>(Context, ViewBuilder.Wrap);
+		AddView(centerLayout);
 
 		_container = ViewBuilder.CreateView<LinearLayout>(Context, ViewBuilder.Wrap, ViewBuilder.Wrap);
 		_container.SetGravity(GravityFlags.Center);
-		applyThemeLayout.AddView(_container);
+		centerLayout.AddView(_container);
 		this._container.CenterInParent();
 		
 		_icon = ViewBuilder.CreateView<FreedImageView>(Context, Dimensions.IconSize16);		
@@ -65,7 +65,7 @@ internal class ButtonView : BaseButton
 		_loader.IndicatorSize = Dimensions.IconSize24;
 		// The loader sits beside the container in the RelativeLayout, so both centre on top of
 		// each other.
-		applyThemeLayout.AddView(_loader);
+		centerLayout.AddView(_loader);
 		this._loader.CenterInParent();
 	}
 	
@@ -152,8 +152,7 @@ internal class ButtonView : BaseButton
 				return;
 			
 			_buttonType = value;
-			var configurationBuilder = new ConfigurationBuilder(value);
-			configurationBuilder.SetConfiguration(this, _title, _icon);
+			new ConfigurationBuilder(value).SetConfiguration(this, _title, _icon);
 		}	
 	}
 	

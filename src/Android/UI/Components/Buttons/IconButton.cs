@@ -30,8 +30,8 @@ internal class IconButton : BaseButton
 	{
 		SetGravity(GravityFlags.Center);
 		
-		var applyThemeLayout = ViewBuilder.CreateView<RelativeLayout>(Context, ViewBuilder.Wrap);
-		AddView(applyThemeLayout);
+		var centerLayout = ViewBuilder.CreateView<RelativeLayout>(Context, ViewBuilder.Wrap);
+		AddView(centerLayout);
 		
 		var drawable = new GradientDrawable();
 		drawable.SetColor(Colors.White.ToColor());
@@ -41,15 +41,15 @@ internal class IconButton : BaseButton
 		Background = drawable;
 
 		_icon = ViewBuilder.CreateView<FreedImageView>(context, Dimensions.IconSize24);
-		applyThemeLayout.AddView(_icon);
+		centerLayout.AddView(_icon);
 		this._icon.CenterInParent();
 
 		_loader = LoaderView.CreateProgressLoader(context, Colors.Black);
-		_loader.IndicatorSize = 20.DpToPx();
+		_loader.IndicatorSize = Dimensions.IconSize20;
 		_loader.Visibility = ViewStates.Gone;
 		// The loader always spins; only its visibility follows IsLoading through the binding.
 		_loader.Indeterminate = true;
-		applyThemeLayout.AddView(_loader);
+		centerLayout.AddView(_loader);
 		this._loader.CenterInParent();
 	}
 	

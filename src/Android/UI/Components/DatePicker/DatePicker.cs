@@ -46,15 +46,15 @@ namespace TorbeZo.Android.UI.Components.DatePicker
 
         public DatePicker(Context context) : base(context)
         {
-            RelativeLayout cointent = ViewBuilder.CreateView<RelativeLayout>(context, ViewBuilder.Match);
-            this.AddView(cointent);
+            RelativeLayout content = ViewBuilder.CreateView<RelativeLayout>(context, ViewBuilder.Match);
+            this.AddView(content);
 
             Center = ViewBuilder.CreateView<View>(context, ViewBuilder.Match, ItemHeight);
-            cointent.AddView(Center);
+            content.AddView(Center);
             Center.CenterInParent();
 
             LinearLayout container = ViewBuilder.CreateView<LinearLayout>(context, ViewBuilder.Match);
-            cointent.AddView(container);
+            content.AddView(container);
             container.Orientation = Orientation.Horizontal;
 
             _day = ViewBuilder.CreateView<NumberPicker>(context, 0, ViewBuilder.Match);

@@ -19,7 +19,7 @@ namespace TorbeZo.Android.UI.Components.DatePicker
     public class NumberPicker<T> : RecyclerView, IPicker, IPickerFormatter<T>
     {
         private PickerTheme _theme = new PickerTheme();
-        private int _selectedValue;
+        private int _selectedIndex;
         private List<T> _items = new List<T>();
         private Action<int>? _onSelect;
 
@@ -102,9 +102,9 @@ namespace TorbeZo.Android.UI.Components.DatePicker
         {
             // -1 and the current index are ignored, so repeated snap or tap reports do not fire
             // OnSelect again. The index starts at 0, so Update(0) on a fresh picker does nothing.
-            if (value != _selectedValue && value != -1)
+            if (value != _selectedIndex && value != -1)
             {
-                _selectedValue = value;
+                _selectedIndex = value;
                 _adapter.Select(value);
                 // fire=true animates and calls back; false jumps silently for programmatic
                 // positioning.

@@ -62,9 +62,9 @@ namespace TorbeZo.Android.UI.Components.DatePicker
             T item = Items[position];
             // Ints below 10 get a leading zero, e.g. 7 shows "07". A formatter, when set, replaces
             // this text entirely.
-            string str = ((item!.GetType() == typeof(int))
+            string str = (item!.GetType() == typeof(int))
                 ? (((int.Parse(item.ToString()) < 10) ? $"0{item}" : $"{item}"))
-                : item.ToString()!) as string;
+                : item.ToString()!;
 
             // Holder keeps the most recently bound row.
             Holder = holder as NumberViewHolder<T>;
@@ -83,7 +83,7 @@ namespace TorbeZo.Android.UI.Components.DatePicker
             TextView view = ViewBuilder.CreateView<TextView>(parent.Context, ViewBuilder.Match, Theme?.ItemHeight ?? 0);
             view.Gravity = GravityFlags.Center;
             var holder = new NumberViewHolder<T>(view, this);
-            holder.SetClickListener((clickPosition) => { OnClick(clickPosition); });
+            holder.SetClickListener(OnClick);
             return holder;
         }
 

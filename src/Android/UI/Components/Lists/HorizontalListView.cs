@@ -68,7 +68,7 @@ public class PageScrollListener : RecyclerView.OnScrollListener
         // Returns -1 when no item is fully visible, e.g. mid-swipe between wide items; those
         // frames are skipped.
         var index = _manager.FindFirstCompletelyVisibleItemPosition();
-        if (index > -1)
+        if (index > RecyclerView.NoPosition)
         {
             // Fires on every scroll frame with a full item visible, so the same index is reported
             // repeatedly.

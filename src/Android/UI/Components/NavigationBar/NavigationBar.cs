@@ -78,9 +78,9 @@ class NavigationBar : RelativeLayout
     protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
     {
         // Height is always forced to NavigationBarHeight, whatever the parent asks for.
-        var height =
+        var heightSpec =
             MeasureSpec.MakeMeasureSpec(Dimensions.NavigationBarHeight, MeasureSpecMode.Exactly);
 
-        base.OnMeasure(widthMeasureSpec, height);
+        base.OnMeasure(widthMeasureSpec, heightSpec);
     }
 }

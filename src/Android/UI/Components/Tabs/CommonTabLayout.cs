@@ -16,7 +16,7 @@ namespace TorbeZo.Android.UI.Components.Tabs
         {
             SetBackgroundColor(Colors.DarkGreen.ToColor());
             
-            SetSelectedTabIndicatorColor((int)Colors.Orange.ToColor());
+            SetSelectedTabIndicatorColor(Colors.Orange.ToColor());
             SetTabRippleColorResource(global::Android.Resource.Color.Transparent);
         }
    }

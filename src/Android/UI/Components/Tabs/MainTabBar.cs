@@ -14,7 +14,7 @@ internal class MainTabBar : OGTabLayout<MainTabBarItem>
     public MainTabBar(Context context) : base(context)
     {
         this.SetBackgroundColor(Color.Transparent);
-        SetSelectedTabIndicatorColor((int)(Colors.TabBarSelected.ToColor()));
+        SetSelectedTabIndicatorColor(Colors.TabBarSelected.ToColor());
         SetSelectedTabIndicatorGravity(IndicatorGravityTop);
         SetTabRippleColorResource(global::Android.Resource.Color.Transparent);
         TabMode = ModeFixed;

@@ -56,10 +56,10 @@ class MainTabBarItem : OGTabItem, IFreedMvxBindable
         backgroundView.CenterInParent(_icon);
         
         var indicatorShape = new GradientDrawable();
-        indicatorShape.SetCornerRadius(((int)4.DpToPx()));
-        indicatorShape.SetColor((int)Colors.Orange.ToColor());
+        indicatorShape.SetCornerRadius(4.DpToPx());
+        indicatorShape.SetColor(Colors.Orange.ToColor());
   
-        _indicator = ViewBuilder.CreateView<View>(context, ((int)8.DpToPx()));
+        _indicator = ViewBuilder.CreateView<View>(context, 8.DpToPx());
         _indicator.Visibility = ViewStates.Gone;
         _indicator.Background = indicatorShape;
         backgroundView.AddView(_indicator);
@@ -68,7 +68,7 @@ class MainTabBarItem : OGTabItem, IFreedMvxBindable
         // Shifts the dot up 7dp and right 9dp from the centred icon so it sits on the icon's
         // upper-right corner.
         _indicator.TranslationY = -7f.DpToPx();
-        _indicator.TranslationX = (int)9.DpToPx();
+        _indicator.TranslationX = 9.DpToPx();
     }
     
     public override void SetContent(TabViewModelAttribute attribute, int position)
@@ -103,9 +103,9 @@ class MainTabBarItem : OGTabItem, IFreedMvxBindable
             if (Background is GradientDrawable shape)
             {
                 shape.SetColor(
-                (int)(value
+                value
                     ? Colors.DarkGreen.ToColor()
-                    : Colors.White.ToColor()));
+                    : Colors.White.ToColor());
             }
         }
     }

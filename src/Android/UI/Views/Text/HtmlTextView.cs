@@ -44,7 +44,7 @@ namespace TorbeZo.Android.UI.Views.Text
                 ICharSequence? spanned;
                 // The flags overload of FromHtml exists only from API 24, so older devices use the
                 // single argument form.
-                if ((int)Build.VERSION.SdkInt >= 24)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     // For Android Nougat and above, use the FromHtml(String, int) variant.
                     spanned = Html.FromHtml(value, FromHtmlOptions.ModeLegacy);
@@ -65,8 +65,7 @@ namespace TorbeZo.Android.UI.Views.Text
                 // Trim trailing whitespace to avoid empty lines at the end.
                 spanned = spanned?.TrimTrailingWhiteSpace();
 
-                var spannedString = new SpannableString(spanned);
-                SetText(spannedString, BufferType.Normal);
+                SetText(new SpannableString(spanned), BufferType.Normal);
                 // Set after the text so link taps on the new spans go through the external browser
                 // handler.
                 MovementMethod = new OGLinkMovementMethod();

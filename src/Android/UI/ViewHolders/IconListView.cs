@@ -33,7 +33,7 @@ namespace TorbeZo.Android.UI.ViewHolders
             itemView.AddView(Layout);
 
             // Twenty-six dp square icon loaded from a URL.
-            _image = ViewBuilder.CreateView<GlideImageView>(Context, 26.DpToPx());
+            _image = ViewBuilder.CreateView<GlideImageView>(Context, Dimensions.IconSize26);
             _image.SetMarginRight(Dimensions.HalfPadding);
             Layout.AddView(_image);
 
