@@ -31,6 +31,7 @@ public class AccountTests
         PhoneApp.Tap("Log out");
 
         Assert.True(Device.WaitFor(() => server.Store.Devices.Count == 0, TimeSpan.FromSeconds(10)));
+        PhoneApp.WaitForScreen("MainActivity", "Stations");
     }
 
     [Fact]
